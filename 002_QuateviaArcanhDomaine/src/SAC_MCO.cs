@@ -65,7 +65,7 @@ namespace Quatevia.Arcanh.Domaine
         public SAC_MCO()
             : base("", "", "")
         {
-            this.TypeSA = enumTypeSA.sacMCO;
+            this.TypeSA = enumTypeSA.SAC_MCO;
         }
 
         public EnumTypeHospit TypeHospit

@@ -15,7 +15,7 @@ namespace Quatevia.Arcanh.Domaine
         public SAC_PSY()
             : base("", "", "")
         {
-            this.TypeSA = enumTypeSA.sacPSY;
+            this.TypeSA = enumTypeSA.SAC_PSY;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Quatevia.Arcanh.Domaine
         public SAC_SSR()
             : base("", "", "")
         {
-            this.TypeSA = enumTypeSA.sacSSR;
+            this.TypeSA = enumTypeSA.SAC_SSR;
         }
     }
 }
