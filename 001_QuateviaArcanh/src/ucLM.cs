@@ -1,7 +1,6 @@
 namespace Quatevia.Arcanh {
     using System;
     using System.Windows.Forms;
-    using Quatevia.Outils.Forms;
     using Quatevia.ArcanhBase.Share;
     using Quatevia.ArcanhBase.Domaine;
     using Quatevia.Arcanh.Service;

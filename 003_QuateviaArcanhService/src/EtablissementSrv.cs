@@ -11,8 +11,6 @@ using Quatevia.ArcanhBase.Service;
 using Quatevia.ArcanhBase.Service.ImportFichier;
 using dsControle = Quatevia.ArcanhBase.Service.ImportFichier.dsControle;
 using Quatevia.Outils.ZipLib;
-using Quatevia.Outils.ZipLib.Core;
-using Quatevia.Outils.ZipLib.Zip;
 using Quatevia.ePMSI;
 using System.Text;
 

@@ -4,7 +4,6 @@ using Quatevia.ArcanhBase.Service;
 using System;
 using System.Windows.Forms;
 using System.IO;
-using Quatevia.Outils.ParamRep;
 
 namespace Quatevia.ArcanhBase.IHM
 {
