@@ -93,9 +93,10 @@ namespace SpreadsheetGear
         private ExcelPackage _paquet;
 
         /// <summary>
-        /// Vrai après une écriture : les formules sont recalculées avant d'être lues ou enregistrées.
+        /// Vrai à l'ouverture (le fichier peut n'avoir aucune valeur calculée) et après une écriture :
+        /// tout le classeur est calculé avant qu'une formule soit lue ou que le fichier soit écrit.
         /// </summary>
-        internal bool Modifie;
+        internal bool Modifie = true;
 
         private readonly CultureInfo _cultureAffichage;
         /// <summary>
@@ -184,17 +185,6 @@ namespace SpreadsheetGear
             {
                 DansLaCulture(() => { _paquet.Workbook.Calculate(OptionCalcul); return 0; });
                 Modifie = false;
-            }
-        }
-
-        /// <summary>
-        /// Calcule une cellule et les formules dont elle dépend, si le classeur a été modifié.
-        /// </summary>
-        internal void Calculer(ExcelRange cellule)
-        {
-            if (Modifie && !string.IsNullOrEmpty(cellule.Formula))
-            {
-                DansLaCulture(() => { cellule.Calculate(OptionCalcul); return 0; });
             }
         }
 
@@ -384,7 +374,10 @@ namespace SpreadsheetGear
         internal object Valeur(int ligne, int colonne)
         {
             ExcelRange cellule = Cellule(ligne, colonne);
-            Classeur.Calculer(cellule);
+            if (!string.IsNullOrEmpty(cellule.Formula))
+            {
+                Classeur.Calculer();
+            }
             return Normaliser(cellule.Value);
         }
 

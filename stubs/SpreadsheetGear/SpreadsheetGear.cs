@@ -14,8 +14,8 @@
 //   est traduit par EPPlus ; le symbole % reste « % » ;
 // - Formula, FormulaR1C1 et Entry rendent "=..." pour une formule, sinon la saisie qui redonne la
 //   valeur (nombre dans la culture du classeur, texte précédé de ' s'il ressemble à un nombre) ;
-// - une formule est calculée par EPPlus quand on lit sa valeur après une écriture dans le classeur,
-//   et tout le classeur est calculé avant SaveAs ;
+// - EPPlus calcule tout le classeur quand on lit la valeur d'une formule après l'ouverture ou une
+//   écriture, et avant SaveAs ;
 // - le verrou d'un IWorkbookSet est un vrai verrou, réentrant par thread (Monitor) : HasLock dit si
 //   le thread courant le tient, et un seul ReleaseLock rend chaque GetLock ;
 // - volets, défilement, zoom, figement et cellule active sont gardés en mémoire (WindowInfo).

@@ -117,6 +117,8 @@ namespace SpreadsheetGear.Windows.Forms
             _grille.EditingControlShowing += Grille_EditingControlShowing;
             _grille.CellValuePushed += Grille_CellValuePushed;
             _grille.CellEndEdit += Grille_CellEndEdit;
+            _grille.CurrentCellChanged += Grille_CurrentCellChanged;
+            _grille.Scroll += Grille_Scroll;
             Controls.Add(_onglets);
         }
 
@@ -228,11 +230,58 @@ namespace SpreadsheetGear.Windows.Forms
                 _grille.Rows[ligne].HeaderCell.Value = (ligne + 1).ToString();
                 _grille.Rows[ligne].Visible = !feuille.Cells[ligne, 0].Rows.Hidden;
             }
+            _grille.Invalidate();
+            // Once laid out, the grid shows the sheet's active cell and remembered scroll position.
+            int ligneDefilement = feuille.WindowInfo.ScrollRow;
+            int colonneDefilement = feuille.WindowInfo.ScrollColumn;
+            BeginInvoke((Action)(() => Positionner(feuille, active, ligneDefilement, colonneDefilement)));
+        }
+
+        private void Positionner(IWorksheet feuille, IRange active, int ligneDefilement, int colonneDefilement)
+        {
+            if (feuille != _feuille)
+            {
+                return;
+            }
+            _affichageEnCours = true;
+            feuille.WindowInfo.ScrollRow = ligneDefilement;
+            feuille.WindowInfo.ScrollColumn = colonneDefilement;
+            active.Select();
             if (_grille.Rows[active.Row].Visible && _grille.Columns[active.Column].Visible)
             {
                 _grille.CurrentCell = _grille[active.Column, active.Row];
             }
-            _grille.Invalidate();
+            int premiereLigne = PremiereVisible(_grille.Rows.Cast<DataGridViewBand>().ToList(), ligneDefilement);
+            int premiereColonne = PremiereVisible(_grille.Columns.Cast<DataGridViewBand>().ToList(), colonneDefilement);
+            if (premiereLigne >= 0) { _grille.FirstDisplayedScrollingRowIndex = premiereLigne; }
+            if (premiereColonne >= 0) { _grille.FirstDisplayedScrollingColumnIndex = premiereColonne; }
+            _affichageEnCours = false;
+        }
+
+        private static int PremiereVisible(List<DataGridViewBand> bandes, int depuis)
+        {
+            DataGridViewBand bande = bandes.Skip(Math.Min(depuis, bandes.Count - 1)).FirstOrDefault(b => b.Visible) ?? bandes.FirstOrDefault(b => b.Visible);
+            return bande == null ? -1 : bande.Index;
+        }
+
+        /// <summary>
+        /// La cellule courante et le défilement de la grille sont ceux de la feuille (WindowInfo).
+        /// </summary>
+        private void Grille_CurrentCellChanged(object sender, EventArgs e)
+        {
+            if (!_affichageEnCours && _feuille != null && _grille.CurrentCell != null)
+            {
+                _feuille.Cells[_grille.CurrentCell.RowIndex, _grille.CurrentCell.ColumnIndex].Select();
+            }
+        }
+
+        private void Grille_Scroll(object sender, ScrollEventArgs e)
+        {
+            if (!_affichageEnCours && _feuille != null)
+            {
+                _feuille.WindowInfo.ScrollRow = Math.Max(0, _grille.FirstDisplayedScrollingRowIndex);
+                _feuille.WindowInfo.ScrollColumn = Math.Max(0, _grille.FirstDisplayedScrollingColumnIndex);
+            }
         }
 
         private void Onglets_SelectedIndexChanged(object sender, EventArgs e)
