@@ -12,12 +12,15 @@
 //   Standard, un entier de moins de 11 chiffres s'écrit en chiffres et tout autre nombre avec au
 //   plus 10 chiffres significatifs (format .NET "G10", 1E-05, 1E+20) ; tout autre format de nombre
 //   est traduit par EPPlus ; le symbole % reste « % » ;
-// - Formula, FormulaR1C1 et Entry rendent "=..." pour une formule, sinon la saisie qui redonne la
-//   valeur (nombre dans la culture du classeur, texte précédé de ' s'il ressemble à un nombre) ;
+// - Value s'écrit telle quelle (un texte reste un texte, tout nombre devient un double) ; Formula,
+//   FormulaR1C1 et Entry s'écrivent comme une saisie : "=..." une formule, '... un texte, un nombre
+//   de la culture du classeur un double, le reste un texte ; ils rendent "=..." pour une formule,
+//   sinon la saisie qui redonne la valeur (texte précédé de ' s'il ressemble à un nombre) ;
 // - EPPlus calcule tout le classeur quand on lit la valeur d'une formule après l'ouverture ou une
 //   écriture, et avant SaveAs ;
 // - le verrou d'un IWorkbookSet est un vrai verrou, réentrant par thread (Monitor) : HasLock dit si
-//   le thread courant le tient, et un seul ReleaseLock rend chaque GetLock ;
+//   le thread courant le tient, et chaque GetLock se rend par un ReleaseLock ;
+// - la protection d'une feuille n'empêche pas les écritures du code ; WorkbookView la fait respecter ;
 // - volets, défilement, zoom, figement et cellule active sont gardés en mémoire (WindowInfo).
 
 #region Using Directives
