@@ -15,6 +15,7 @@ namespace Quatevia.Arcanh.Tests
     /// Noyau d'ArcanhBase (004) : base de données, paramètres, fichier INI, signature, journal.
     /// Tout est écrit dans un répertoire temporaire.
     /// </summary>
+    [Collection("Etat")]
     public class FrameworkTests : IDisposable
     {
         readonly string _rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
