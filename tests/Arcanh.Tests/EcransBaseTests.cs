@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using Quatevia.ArcanhBase.Common;
+using Quatevia.ArcanhBase.DAL;
+using Quatevia.ArcanhBase.Domaine;
+using Quatevia.ArcanhBase.Domaine.Utils;
+using Quatevia.ArcanhBase.IHM;
+using Quatevia.ArcanhBase.Service;
+using Xunit;
+
+namespace Quatevia.Arcanh.Tests
+{
+    /// <summary>
+    /// Ecrans d'ArcanhBase (004), sous Xvfb : liste à cocher des sections, correspondance des
+    /// sections, affichage des erreurs. Base temporaire, établissement courant Id 1.
+    /// </summary>
+    [Collection("Etat")]
+    public class EcransBaseTests : IDisposable
+    {
+        readonly string _rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+
+        public EcransBaseTests()
+        {
+            Directory.CreateDirectory(_rep);
+            Etat.BaseArcanh = new GestionBase(new FileInfo(_rep + "Arcanh.db"));
+            Etat.BaseArcanh.CreationBase();
+            Etat.Etablissement = new EtablissementBase { Id = 1, Finess = "123456789", RaisonSociale = "Clinique d'essai" };
+        }
+
+        public void Dispose()
+        {
+            Etat.BaseArcanh.FermetureBase();
+            Etat.BaseArcanh = null;
+            Etat.Etablissement = null;
+            Etat.ModifEnCours = false;
+            Directory.Delete(_rep, true);
+        }
+
+        static List<string> Codes(System.Collections.IEnumerable elements)
+        {
+            List<string> codes = new List<string>();
+            foreach (ListViewItem element in elements)
+            {
+                codes.Add(element.Text);
+            }
+            return codes;
+        }
+
+        [Fact]
+        public void ListeACocher_CodesOfficielsCochesSelonLaBase_NouvelleCocheEnregistree()
+        {
+            SABAseSrv lmSrv = new SABAseSrv(SABase.enumTypeSA.LM);
+            lmSrv.Enregistrer(new SABase("9363", "", "") { IdEtab = 1 });
+            int appelsCoche = 0;
+            ucSAListCheckBox liste = new ucSAListCheckBox(SABase.enumTypeSA.LM, "Logistique médicale    ");
+            liste.TrierSelectionEnPremier = true;
+            liste.MethodeClickCoche = delegate { appelsCoche++; };
+
+            using (Form fenetre = new Form())
+            {
+                fenetre.Controls.Add(liste);
+                fenetre.Show();
+                ListView lvSA = liste.ListeViewSAPublic;
+                Assert.Equal(new[] { "9363", "9361", "9362", "9364" }, Codes(lvSA.Items));
+                Assert.Equal(new[] { "9363" }, Codes(lvSA.CheckedItems));
+                Assert.Equal(1, appelsCoche);
+                Assert.False(Etat.ModifEnCours);
+
+                lvSA.Items[1].Checked = true;
+                Assert.Equal(2, appelsCoche);
+                Assert.True(Etat.ModifEnCours);
+                Assert.True(liste.EnregistrerSaisie());
+                Assert.False(Etat.ModifEnCours);
+            }
+            Assert.Equal(new[] { "9361", "9363" }, lmSrv.ObtenirLesSA().ConvertAll(delegate(SABase sa) { return sa.CodeSASaisi; }));
+        }
+
+        [Fact]
+        public void Erreurs_InformationMontreeEnInformation_AutreEnErreur()
+        {
+            Assert.Equal("MessageInfo", cadreBase.ObtenirBoiteMessage(new ArcanhInfoException("Transmission réussie", "Information")).Method.Name);
+            Assert.Equal("MessageError", cadreBase.ObtenirBoiteMessage(new ArcanhException(new IOException("Fichier verrouillé"), "EnregistrerSaisie")).Method.Name);
+        }
+
+        /// <summary>
+        /// Comme l'écran de l'exécutable : il remplit les nouveaux codes avant le chargement de la base.
+        /// </summary>
+        class ucCorrespEssai : ucCorrespSABase
+        {
+            public override void ChargerEcran()
+            {
+                ListeNouveauCodesSA = new List<SABase> { new SABase("9301", "12", "Médecine interne"), new SABase("9327", "171", "Plateau moteur") };
+                base.ChargerEcran();
+            }
+        }
+
+        [Fact]
+        public void CorrespondanceJamaisAffichee_AncienCodeSansNouveauCodeEnErreur()
+        {
+            TranscodageSrv transcodage = new TranscodageSrv();
+            transcodage.InitialisationTable_ANCIEN_CODESA(new List<SABase>
+            {
+                new SABase("930101", "", "Médecine A") { TypeSA = SABase.enumTypeSA.SAC_MCO },
+                new SABase("9329909", "", "Plateau") { TypeSA = SABase.enumTypeSA.SAMTPlateaux }
+            });
+            transcodage.EnregistrerCorrespAANA(new List<CorrespAANA> { new CorrespAANA { CodeAncien = "930101", CodeNouveau = "930112" } });
+
+            List<CorrespAANA> paires = new List<CorrespAANA>();
+            DataSet resultat = new ucCorrespEssai().ControlerCorrespSaisie(ref paires);
+
+            DataRowCollection erreurs = resultat.Tables["ERREUR"].Rows;
+            Assert.Equal(1, erreurs.Count);
+            Assert.Equal("9329909 - Plateau", erreurs[0]["Erreur"]);
+            CorrespAANA paire = Assert.Single(paires);
+            Assert.Equal("930101", paire.CodeAncien);
+            Assert.Equal("Médecine A", paire.LibelleAncien);
+            Assert.Equal("930112", paire.CodeNouveau);
+            Assert.Equal("Médecine interne", paire.LibelleNouveau);
+        }
+    }
+}
