@@ -28,8 +28,6 @@ namespace Quatevia.ArcanhBase.IHM
             // 
             // cadreBase
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.Transparent;
             this.Name = "cadreBase";
             this.Size = new System.Drawing.Size(800, 600);

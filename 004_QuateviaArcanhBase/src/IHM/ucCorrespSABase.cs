@@ -79,7 +79,8 @@ namespace Quatevia.ArcanhBase.IHM
                     ComboBox choix = new ComboBox();
                     choix.DropDownStyle = ComboBoxStyle.DropDownList;
                     choix.Location = new Point(350, i * 27);
-                    choix.Size = new Size(380, 21);
+                    choix.Size = new Size(Math.Max(pnCorresp.ClientSize.Width - 370, 200), 21);
+                    choix.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
                     choix.Items.Add("");
                     string codeEnregistre;
                     correspEnregistrees.TryGetValue(_anciensCodes[i].CodeSASaisi, out codeEnregistre);

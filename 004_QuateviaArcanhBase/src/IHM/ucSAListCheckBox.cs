@@ -197,6 +197,7 @@ namespace Quatevia.ArcanhBase.IHM
                     lvSA.Columns.Add(colInfo);
                 }
                 lvSA.Items.AddRange(elements.ToArray());
+                colLibelle.Width = lvSA.ClientSize.Width - colCode.Width - (_afficherColonneInfo ? colInfo.Width : 0) - 25;
                 lvSA.EndUpdate();
 
                 // La liste prend la hauteur de ses lignes (au plus 420 points), les boutons suivent.
