@@ -7,7 +7,6 @@ namespace Quatevia.ArcanhBase.IHM
         private void InitializeComponent()
         {
             this.lblTitre = new System.Windows.Forms.Label();
-            this.lblInfo = new System.Windows.Forms.Label();
             this.pnCorresp = new System.Windows.Forms.Panel();
             this.btEnregistrer = new System.Windows.Forms.Button();
             this.btAnnuler = new System.Windows.Forms.Button();
@@ -22,12 +21,12 @@ namespace Quatevia.ArcanhBase.IHM
             this.lblTitre.Size = new System.Drawing.Size(760, 22);
             this.lblTitre.TabIndex = 0;
             // 
-            // lblInfo
+            // lblMessage
             // 
-            this.lblInfo.Location = new System.Drawing.Point(10, 36);
-            this.lblInfo.Name = "lblInfo";
-            this.lblInfo.Size = new System.Drawing.Size(760, 20);
-            this.lblInfo.TabIndex = 1;
+            this.lblMessage.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblMessage.ForeColor = System.Drawing.SystemColors.ControlText;
+            this.lblMessage.Location = new System.Drawing.Point(10, 36);
+            this.lblMessage.Size = new System.Drawing.Size(760, 20);
             // 
             // pnCorresp
             // 
@@ -65,7 +64,6 @@ namespace Quatevia.ArcanhBase.IHM
             // ucCorrespSABase
             // 
             this.Controls.Add(this.lblTitre);
-            this.Controls.Add(this.lblInfo);
             this.Controls.Add(this.pnCorresp);
             this.Controls.Add(this.btEnregistrer);
             this.Controls.Add(this.btAnnuler);
@@ -76,7 +74,6 @@ namespace Quatevia.ArcanhBase.IHM
         #endregion
 
         private System.Windows.Forms.Label lblTitre;
-        private System.Windows.Forms.Label lblInfo;
         private System.Windows.Forms.Panel pnCorresp;
         private System.Windows.Forms.Button btEnregistrer;
         private System.Windows.Forms.Button btAnnuler;

@@ -18,7 +18,7 @@ namespace Quatevia.ArcanhBase.IHM
     /// (TranscodageSrv) reçoit un code de l'année choisi parmi ListeNouveauCodesSA, que l'écran
     /// dérivé remplit avant d'appeler ce ChargerEcran.
     /// </summary>
-    public partial class ucCorrespSABase : cadreBase
+    public partial class ucCorrespSABase : ucMessage
     {
         TranscodageSrv _transcodageSrv = new TranscodageSrv();
 
@@ -56,7 +56,7 @@ namespace Quatevia.ArcanhBase.IHM
             try
             {
                 lblTitre.Text = Text + " " + (Etat.Annee - 1) + " - " + Etat.Annee;
-                lblInfo.Text = "Choisissez pour chaque section " + (Etat.Annee - 1) + " la section " + Etat.Annee + " qui lui correspond.";
+                lblMessage.Text = "Choisissez pour chaque section " + (Etat.Annee - 1) + " la section " + Etat.Annee + " qui lui correspond.";
                 _nouveauxCodesProposes = new List<SABase>(_listeNouveauCodesSA ?? new List<SABase>());
                 Dictionary<string, string> correspEnregistrees = new Dictionary<string, string>();
                 foreach (CorrespAANA corresp in _transcodageSrv.ObtenirLesCorrespAANA())

@@ -27,6 +27,6 @@ namespace Quatevia.ArcanhBase.IHM
 
         #endregion
 
-        private System.Windows.Forms.Label lblMessage;
+        protected System.Windows.Forms.Label lblMessage;
     }
 }

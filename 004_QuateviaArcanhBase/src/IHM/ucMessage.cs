@@ -1,13 +1,19 @@
 namespace Quatevia.ArcanhBase.IHM
 {
     /// <summary>
-    /// Ecran qui ne montre qu'un texte (rubrique inaccessible, établissement non concerné).
+    /// Ecran qui montre un texte (rubrique inaccessible, établissement non concerné). Les écrans
+    /// de saisie qui en dérivent y écrivent leur message d'information.
     /// </summary>
     public partial class ucMessage : cadreBase
     {
-        public ucMessage(string message)
+        protected ucMessage()
         {
             InitializeComponent();
+        }
+
+        public ucMessage(string message)
+            : this()
+        {
             lblMessage.Text = message;
         }
     }

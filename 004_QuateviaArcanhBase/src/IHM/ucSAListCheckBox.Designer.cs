@@ -7,7 +7,6 @@ namespace Quatevia.ArcanhBase.IHM
         private void InitializeComponent()
         {
             this.lblTitre = new System.Windows.Forms.Label();
-            this.lblInfo = new System.Windows.Forms.Label();
             this.lvSA = new System.Windows.Forms.ListView();
             this.colCode = new System.Windows.Forms.ColumnHeader();
             this.colLibelle = new System.Windows.Forms.ColumnHeader();
@@ -27,12 +26,12 @@ namespace Quatevia.ArcanhBase.IHM
             this.lblTitre.Size = new System.Drawing.Size(760, 22);
             this.lblTitre.TabIndex = 0;
             // 
-            // lblInfo
+            // lblMessage
             // 
-            this.lblInfo.Location = new System.Drawing.Point(10, 36);
-            this.lblInfo.Name = "lblInfo";
-            this.lblInfo.Size = new System.Drawing.Size(760, 30);
-            this.lblInfo.TabIndex = 1;
+            this.lblMessage.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.lblMessage.ForeColor = System.Drawing.SystemColors.ControlText;
+            this.lblMessage.Location = new System.Drawing.Point(10, 36);
+            this.lblMessage.Size = new System.Drawing.Size(760, 30);
             // 
             // lvSA
             // 
@@ -101,7 +100,6 @@ namespace Quatevia.ArcanhBase.IHM
             // ucSAListCheckBox
             // 
             this.Controls.Add(this.lblTitre);
-            this.Controls.Add(this.lblInfo);
             this.Controls.Add(this.lvSA);
             this.Controls.Add(this.pnBoutons);
             this.Name = "ucSAListCheckBox";
@@ -112,7 +110,6 @@ namespace Quatevia.ArcanhBase.IHM
         #endregion
 
         private System.Windows.Forms.Label lblTitre;
-        private System.Windows.Forms.Label lblInfo;
         private System.Windows.Forms.ListView lvSA;
         private System.Windows.Forms.ColumnHeader colCode;
         private System.Windows.Forms.ColumnHeader colLibelle;

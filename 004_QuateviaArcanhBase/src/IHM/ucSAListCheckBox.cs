@@ -16,7 +16,7 @@ namespace Quatevia.ArcanhBase.IHM
     /// de l'établissement courant (SABAseSrv). Enregistrer garde les coches, Importer les remplace
     /// par celles d'un fichier (un code par ligne).
     /// </summary>
-    public partial class ucSAListCheckBox : cadreBase
+    public partial class ucSAListCheckBox : ucMessage
     {
         /// <summary>
         /// Méthode appelée après chaque coche ou décoche, et après le chargement.
@@ -46,8 +46,8 @@ namespace Quatevia.ArcanhBase.IHM
 
         public string TexteMessageInfo
         {
-            get { return lblInfo.Text; }
-            set { lblInfo.Text = value; }
+            get { return lblMessage.Text; }
+            set { lblMessage.Text = value; }
         }
 
         bool _boutonImporterDispo;
