@@ -33,7 +33,7 @@ namespace Quatevia.ArcanhBase.Service
 
         public string VersionClasseurCharge { get { return _versionClasseurCharge; } }
 
-        private static IWorkbook _workbookModele;
+        internal static IWorkbook _workbookModele;
         public static IWorkbook WorkbookModele
         {
             get

@@ -36,12 +36,15 @@ namespace Quatevia.ArcanhBase.Service
         }
 
         /// <summary>
-        /// Libère le classeur chargé par la mise à jour : le service classeur est remplacé par un
-        /// neuf, qui rouvrira le modèle au besoin.
+        /// Ferme le classeur modèle gardé par ClasseurBaseSrv : le prochain accès à WorkbookModele le
+        /// rouvre, et prend ainsi le modèle qui vaut après la mise à jour.
         /// </summary>
         public void FermerClasseurModele()
         {
-            _ClasseurBaseSrv = new ClasseurBaseSrv();
+            if (ClasseurBaseSrv._workbookModele != null && ClasseurBaseSrv._workbookModele.Sheets != null)
+            {
+                ClasseurBaseSrv._workbookModele.Close();
+            }
         }
     }
 }
