@@ -229,11 +229,12 @@ namespace Quatevia.ArcanhBase.Domaine
 
         /// <summary>
         /// Fixe le produit et les répertoires, lit dans le fichier INI la base de données à ouvrir
-        /// (en créant le fichier et la base au premier démarrage) et ouvre cette base.
+        /// (en créant le fichier et la base au premier démarrage) et ouvre cette base. Sans
+        /// exécutable d'entrée (hôte de tests), le produit est lu sur cette bibliothèque.
         /// </summary>
         public static void InitialiserApplication(EnumTypeLogicel typeLogiciel)
         {
-            Assembly exe = Assembly.GetEntryAssembly();
+            Assembly exe = Assembly.GetEntryAssembly() ?? typeof(Etat).Assembly;
             Version version = exe.GetName().Version;
 
             _typeLogicel = typeLogiciel;
