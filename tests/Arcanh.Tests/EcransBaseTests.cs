@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
 using System.Windows.Forms;
 using Quatevia.ArcanhBase.Common;
 using Quatevia.ArcanhBase.DAL;
@@ -15,7 +17,8 @@ namespace Quatevia.Arcanh.Tests
 {
     /// <summary>
     /// Ecrans d'ArcanhBase (004), sous Xvfb : liste à cocher des sections, correspondance des
-    /// sections, affichage des erreurs. Base temporaire, établissement courant Id 1.
+    /// sections, affichage des erreurs, changement de fichier de données de la fenêtre principale.
+    /// Base temporaire, établissement courant Id 1.
     /// </summary>
     [Collection("Etat")]
     public class EcransBaseTests : IDisposable
@@ -119,6 +122,107 @@ namespace Quatevia.Arcanh.Tests
             Assert.Equal("Médecine A", paire.LibelleAncien);
             Assert.Equal("930112", paire.CodeNouveau);
             Assert.Equal("Médecine interne", paire.LibelleNouveau);
+        }
+        /// <summary>
+        /// La fenêtre principale (jamais affichée) et ce qu'il faut pour observer ses changements de
+        /// base, dans le domaine d'application où elle est construite.
+        /// </summary>
+        public class FenetrePrincipale : MarshalByRefObject
+        {
+            readonly frmPrincipale _fenetre;
+
+            public FenetrePrincipale(string donnees)
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", donnees);
+                Etat.InitialiserApplication(Etat.EnumTypeLogicel.RTC);
+                new ParamSrv().Enregistrer_FinessEtabCourant("base de départ");
+                _fenetre = new frmPrincipale("<Menus/>", delegate { return true; }, null);
+            }
+
+            public string FichierEnCours { get { return Etat.Ficher_BDD_Arcanh; } }
+
+            public string Marque { get { return new ParamSrv().Obtenir_FinessEtabCourant(); } }
+
+            public string Ini(string cle)
+            {
+                return new FichierIni(Etat.CheminTravailArcanh + Etat.Nom_Fic_INI).GetSetting("CONFIG", cle);
+            }
+
+            /// <summary>
+            /// Marque écrite dans un autre fichier de données (créé s'il manque), ou lue quand marque est null.
+            /// </summary>
+            public string MarqueDe(string fichier, string marque)
+            {
+                GestionBase baseEnCours = Etat.BaseArcanh;
+                Etat.BaseArcanh = new GestionBase(new FileInfo(fichier));
+                Etat.BaseArcanh.CreationBase();
+                if (marque != null) new ParamSrv().Enregistrer_FinessEtabCourant(marque);
+                string lue = Marque;
+                Etat.BaseArcanh.FermetureBase();
+                Etat.BaseArcanh = baseEnCours;
+                return lue;
+            }
+
+            public void BasculerBase(string fichier, frmPrincipale.EnummodeBasculeBDD mode)
+            {
+                _fenetre.BasculerBase(fichier, mode);
+            }
+        }
+
+        /// <summary>
+        /// frmPrincipale lit la version de l'exécutable d'entrée, que le domaine des tests n'a pas :
+        /// elle est construite dans un domaine où un exécutable vide a d'abord été lancé.
+        /// </summary>
+        AppDomain DomaineAvecExecutable()
+        {
+            AssemblyBuilder assemblage = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Lanceur"), AssemblyBuilderAccess.Save, _rep);
+            TypeBuilder type = assemblage.DefineDynamicModule("Lanceur", "Lanceur.exe").DefineType("Lanceur", TypeAttributes.Public);
+            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
+            main.GetILGenerator().Emit(OpCodes.Ret);
+            type.CreateType();
+            assemblage.SetEntryPoint(main);
+            assemblage.Save("Lanceur.exe");
+            AppDomain domaine = AppDomain.CreateDomain("Arcanh", null, AppDomain.CurrentDomain.SetupInformation);
+            domaine.ExecuteAssembly(_rep + "Lanceur.exe");
+            return domaine;
+        }
+
+        [Fact]
+        public void BasculerBase_OuvrirDeplacerImporter_IniEtBaseSuivent()
+        {
+            string xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            AppDomain domaine = DomaineAvecExecutable();
+            try
+            {
+                FenetrePrincipale fenetre = (FenetrePrincipale)domaine.CreateInstanceAndUnwrap(typeof(FenetrePrincipale).Assembly.FullName, typeof(FenetrePrincipale).FullName, false, 0, null, new object[] { _rep + "donnees" }, null, null);
+                string depart = fenetre.FichierEnCours;
+                string autre = _rep + "autre.db";
+                string deplacee = _rep + "deplacee.db";
+                fenetre.MarqueDe(autre, "autre base");
+
+                fenetre.BasculerBase(autre, frmPrincipale.EnummodeBasculeBDD.BASE_EXISTANTE);
+                Assert.Equal(autre, fenetre.Ini("DONNEES_ARCANH"));
+                Assert.Equal("OUI", fenetre.Ini("SAVE_PERSO"));
+                Assert.Equal("autre base", fenetre.Marque);
+                Assert.True(File.Exists(depart));
+
+                fenetre.BasculerBase(deplacee, frmPrincipale.EnummodeBasculeBDD.DEPLACEMENT);
+                Assert.Equal(deplacee, fenetre.Ini("DONNEES_ARCANH"));
+                Assert.Equal(deplacee, fenetre.FichierEnCours);
+                Assert.Equal("autre base", fenetre.Marque);
+                Assert.True(File.Exists(autre));
+
+                fenetre.BasculerBase(depart, frmPrincipale.EnummodeBasculeBDD.IMPORT);
+                Assert.Equal(deplacee, fenetre.Ini("DONNEES_ARCANH"));
+                Assert.Equal(deplacee, fenetre.FichierEnCours);
+                Assert.Equal("base de départ", fenetre.Marque);
+                Assert.Equal("autre base", fenetre.MarqueDe(deplacee + "backup", null));
+            }
+            finally
+            {
+                AppDomain.Unload(domaine);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdg);
+            }
         }
     }
 }
