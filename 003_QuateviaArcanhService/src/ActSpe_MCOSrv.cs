@@ -4,7 +4,6 @@ using Quatevia.ArcanhBase.Common;
 using Quatevia.ArcanhBase.DAL;
 using Quatevia.ArcanhBase.Domaine;
 using Quatevia.ArcanhBase.Service;
-using Quatevia.ArcanhBase.DAL.Sql;
 using Quatevia.ArcanhBase.Service.ImportFichier;
 using SpreadsheetGear;
 
@@ -16,7 +15,7 @@ namespace Quatevia.Arcanh.Service
     /// </summary>
     public class ActSpe_MCOSrv : SABAseSrv
     {
-        public ActSpe_MCOSrv() : base(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.MCO) { }
+        public ActSpe_MCOSrv() : base(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ACTSPE_MCO) { }
 
         public override List<LibelleOfficiel> ObtenirLibellesSAOfficiel()
         {

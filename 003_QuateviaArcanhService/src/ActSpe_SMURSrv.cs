@@ -20,7 +20,7 @@ namespace Quatevia.Arcanh.Service
     public class ActSpe_SMURSrv : SA_Std_Srv
     {
         
-        public ActSpe_SMURSrv() : base(SABase.enumTypeSA.ActSpe_SMUR) 
+        public ActSpe_SMURSrv() : base(SABase.enumTypeSA.ACTSPE_MCO_SMUR) 
         {
             base.NB_MAX_SA = 20;
             this.SuffixeCarMax = 2;

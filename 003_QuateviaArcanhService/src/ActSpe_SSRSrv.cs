@@ -44,7 +44,7 @@ namespace Quatevia.Arcanh.Service
         /// <summary>
         /// SuffixeCarMax is set to 8 but the suffix check here uses its own fixed length of 2.
         /// </summary>
-        public ActSpe_SSRSrv() : base(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.SSR) { base.NB_MAX_SA = 100; SuffixeCarMax = 8; }
+        public ActSpe_SSRSrv() : base(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ACTSPE_SSR) { base.NB_MAX_SA = 100; SuffixeCarMax = 8; }
 
         // Evolution bug ArcanhSimple 5.4 code activité spécialité SSR
         // les atelier pré et post et les parcours ont des suffixes
@@ -80,7 +80,7 @@ namespace Quatevia.Arcanh.Service
             StreamReader stream = null;
 
             // The work file name is fixed to the SSR type rather than taken from TypeSA_Std.
-            string fichierCopie = Etat.CheminTravailEtab + (SABase.enumTypeSA.SSR).ToString() + "_TEMP.txt";
+            string fichierCopie = Etat.CheminTravailEtab + (SABase.enumTypeSA.ACTSPE_SSR).ToString() + "_TEMP.txt";
             if (!Directory.Exists(Quatevia.ArcanhBase.Domaine.Etat.CheminTravailEtab))
             {
                 Directory.CreateDirectory(Quatevia.ArcanhBase.Domaine.Etat.CheminTravailEtab);

@@ -3,7 +3,6 @@ namespace Quatevia.Arcanh.Service
   using Quatevia.ArcanhBase.Common;
   using Quatevia.ArcanhBase.DAL;
   using Quatevia.ArcanhBase.Domaine;
-  using Quatevia.ArcanhBase.Domaine.Etat;
   using Quatevia.ArcanhBase.Service;
   using System;
   using System.Collections.Generic;
@@ -41,15 +40,15 @@ namespace Quatevia.Arcanh.Service
 
       try
       {
-        if (!BaseArcanh.VerificationTableExist(REQ_TABLE))
+        if (!Etat.BaseArcanh.VerificationTableExist(REQ_TABLE))
         {
-          BaseArcanh.CreationNouvelleTable(REQ_CREATION_TABLE);
+          Etat.BaseArcanh.CreationNouvelleTable(REQ_CREATION_TABLE);
         }
 
         FormatFichier formatFich = new FormatFichier();
         formatFich.ChampsFormat.Add(new ChampFormat("IdEtab", 0, 0, DbType.Int64, idEtab));
 
-        QuateviaList<LGG_Typage> lignes = TransformationListObjetMetier(BaseArcanh.Selection(REQ_SELECTION, formatFich));
+        QuateviaList<LGG_Typage> lignes = TransformationListObjetMetier(Etat.BaseArcanh.Selection(REQ_SELECTION, formatFich));
 
         if (lignes != null && lignes.Count > 0)
         {
@@ -77,12 +76,12 @@ namespace Quatevia.Arcanh.Service
       {
         // When catering and laundry are kept together, catering is reported under the single
         // section 9313.
-        if (lggObj.Rest == LGG_Typage.EnumDecoupageRestau.RestauEtBlanchisserie)
+        if (lggObj.Rest == LGG_Typage.EnumDecoupageRestau.Rest)
         {
           SABase sa = new SABase("9313", "", "Restauration");
           liSA.Add(sa);
         }
-        else if (lggObj.Rest == LGG_Typage.EnumDecoupageRestau.RestauSansHorsBibe)
+        else if (lggObj.Rest == LGG_Typage.EnumDecoupageRestau.AutreRest)
         {
           SABase sa = new SABase("93130", "", "Restauration hors biberonnerie");
           liSA.Add(sa);
@@ -92,12 +91,12 @@ namespace Quatevia.Arcanh.Service
         }
 
         // Administration is kept as the single general section 93111.
-        if (lggObj.ServiceAdmin == LGG_Typage.EnumServiceAdmin.SAG)
+        if (lggObj.ServiceAdmin == LGG_Typage.EnumServiceAdmin.Admin)
         {
           SABase sa = new SABase("93111", "", "Services adminsitratifs à caractère général");
           liSA.Add(sa);
         }
-        else if (lggObj.ServiceAdmin == LGG_Typage.EnumServiceAdmin.SAGoutDirGenGoutFinComptGoutGestEco)
+        else if (lggObj.ServiceAdmin == LGG_Typage.EnumServiceAdmin.Direction)
         {
           SABase sa = new SABase("931111", "", "SACG-Direction générale");
           liSA.Add(sa);
@@ -110,12 +109,12 @@ namespace Quatevia.Arcanh.Service
         }
 
         // Hotel services are kept as the single section 93116.
-        if (lggObj.ServiceHospit == LGG_Typage.EnumServiceHospit.SH)
+        if (lggObj.ServiceHospit == LGG_Typage.EnumServiceHospit.Hospit)
         {
           SABase sa = new SABase("93116", "", "Services hoteliers");
           liSA.Add(sa);
         }
-        else if (lggObj.ServiceHospit == LGG_Typage.EnumServiceHospit.SHoutGarage)
+        else if (lggObj.ServiceHospit == LGG_Typage.EnumServiceHospit.HospitGarage)
         {
           SABase sa = new SABase("931160", "", "Services hoteliers hors garage");
           liSA.Add(sa);
@@ -160,7 +159,7 @@ namespace Quatevia.Arcanh.Service
 
         formatFich.ChampsFormat.Add(new ChampFormat("IdEtab", 0, 0, DbType.Double, lgg.IdEtab));
 
-        if (!BaseArcanh.Insertion(requete, formatFich))
+        if (!Etat.BaseArcanh.Insertion(requete, formatFich))
         {
           throw new Exception(String.Format(MessageErreur.ERR_INSERTION_TABLE, this.REQ_TABLE));
         }
@@ -172,7 +171,7 @@ namespace Quatevia.Arcanh.Service
     }
     public long DerniereSequence()
     {
-      return (long)BaseArcanh.SelectionScalar(String.Format(Requetes.SELECT_SEQUENCE_TABLE, this.REQ_TABLE));
+      return (long)Etat.BaseArcanh.SelectionScalar(String.Format(Requetes.SELECT_SEQUENCE_TABLE, this.REQ_TABLE));
     }
 
     /// <summary>
@@ -184,12 +183,12 @@ namespace Quatevia.Arcanh.Service
       try
       {
         //verif si la table existe en base
-        if (BaseArcanh.VerificationTableExist(REQ_TABLE))
+        if (Etat.BaseArcanh.VerificationTableExist(REQ_TABLE))
         {
           FormatFichier formatFich = new FormatFichier();
           formatFich.ChampsFormat.Add(new ChampFormat("IdEtab", 0, 0, DbType.Int32, idEtab));
 
-          if (!BaseArcanh.ExecuterRequete(Requetes.DELETE_SA_PAR_ID_ETAB.Replace("{0}", this.REQ_TABLE), formatFich))
+          if (!Etat.BaseArcanh.ExecuterRequete(Requetes.DELETE_SA_PAR_ID_ETAB.Replace("{0}", this.REQ_TABLE), formatFich))
           {
             throw new Exception("Erreur sur suppression dans la table " + this.REQ_TABLE);
           }
@@ -205,9 +204,9 @@ namespace Quatevia.Arcanh.Service
     {
       try
       {
-        if (!BaseArcanh.VerificationTableExist(REQ_TABLE))
+        if (!Etat.BaseArcanh.VerificationTableExist(REQ_TABLE))
         {
-          if (!BaseArcanh.CreationNouvelleTable(REQ_CREATION_TABLE))
+          if (!Etat.BaseArcanh.CreationNouvelleTable(REQ_CREATION_TABLE))
           {
             throw new Exception(String.Format(MessageErreur.ERR_CREATION_TABLE, this.REQ_TABLE));
           }

@@ -4,7 +4,6 @@ namespace Quatevia.Arcanh.Service
   using Quatevia.ArcanhBase.Common;
   using Quatevia.ArcanhBase.DAL;
   using Quatevia.ArcanhBase.Domaine;
-  using Quatevia.ArcanhBase.Domaine.Etat;
   using Quatevia.ArcanhBase.Service;
   using System;
   using System.Collections.Generic;
@@ -42,9 +41,9 @@ namespace Quatevia.Arcanh.Service
 
       try
       {
-        if (!BaseArcanh.VerificationTableExist(REQ_TABLE))
+        if (!Etat.BaseArcanh.VerificationTableExist(REQ_TABLE))
         {
-          BaseArcanh.CreationNouvelleTable(REQ_CREATION_TABLE);
+          Etat.BaseArcanh.CreationNouvelleTable(REQ_CREATION_TABLE);
         }
 
         FormatFichier formatFich = new FormatFichier();
@@ -52,7 +51,7 @@ namespace Quatevia.Arcanh.Service
 
         // Each row is mapped in column order Id, IdEtab, TypePharma, TypeSteril, which must match
         // REQ_SELECTION.
-        QuateviaList<LM_Typage> lignes = TransformationListObjetMetier(BaseArcanh.Selection(REQ_SELECTION, formatFich));
+        QuateviaList<LM_Typage> lignes = TransformationListObjetMetier(Etat.BaseArcanh.Selection(REQ_SELECTION, formatFich));
 
         // If several rows share the same IdEtab, only the first one returned is used.
         if (lignes != null && lignes.Count > 0)
@@ -105,7 +104,7 @@ namespace Quatevia.Arcanh.Service
         formatFich.ChampsFormat.Add(new ChampFormat("TypePharma", 0, 0, DbType.String, obj.PharmaType.GetHashCode()));
         formatFich.ChampsFormat.Add(new ChampFormat("TypeSteril", 0, 0, DbType.String, obj.SterilType.GetHashCode()));
 
-        if (!BaseArcanh.Insertion(requete, formatFich))
+        if (!Etat.BaseArcanh.Insertion(requete, formatFich))
         {
           throw new Exception(String.Format(MessageErreur.ERR_INSERTION_TABLE, this.REQ_TABLE));
         }
@@ -121,7 +120,7 @@ namespace Quatevia.Arcanh.Service
     /// </summary>
     public long DerniereSequence()
     {
-      return (long)BaseArcanh.SelectionScalar(String.Format(Requetes.SELECT_SEQUENCE_TABLE, this.REQ_TABLE));
+      return (long)Etat.BaseArcanh.SelectionScalar(String.Format(Requetes.SELECT_SEQUENCE_TABLE, this.REQ_TABLE));
     }
 
     /// <summary>
@@ -132,12 +131,12 @@ namespace Quatevia.Arcanh.Service
       try
       {
         //verif si la table existe en base
-        if (BaseArcanh.VerificationTableExist(REQ_TABLE))
+        if (Etat.BaseArcanh.VerificationTableExist(REQ_TABLE))
         {
           FormatFichier formatFich = new FormatFichier();
           formatFich.ChampsFormat.Add(new ChampFormat("IdEtab", 0, 0, DbType.Int32, idEtab));
 
-          if (!BaseArcanh.ExecuterRequete(Requetes.DELETE_SA_PAR_ID_ETAB.Replace("{0}", this.REQ_TABLE), formatFich))
+          if (!Etat.BaseArcanh.ExecuterRequete(Requetes.DELETE_SA_PAR_ID_ETAB.Replace("{0}", this.REQ_TABLE), formatFich))
           {
             throw new Exception("Erreur sur suppression dans la table " + this.REQ_TABLE);
           }
@@ -153,9 +152,9 @@ namespace Quatevia.Arcanh.Service
     {
       try
       {
-        if (!BaseArcanh.VerificationTableExist(REQ_TABLE))
+        if (!Etat.BaseArcanh.VerificationTableExist(REQ_TABLE))
         {
-          if (!BaseArcanh.CreationNouvelleTable(REQ_CREATION_TABLE))
+          if (!Etat.BaseArcanh.CreationNouvelleTable(REQ_CREATION_TABLE))
           {
             throw new Exception(String.Format(MessageErreur.ERR_CREATION_TABLE, this.REQ_TABLE));
           }

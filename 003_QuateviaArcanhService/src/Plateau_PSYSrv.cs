@@ -14,7 +14,7 @@ namespace Quatevia.Arcanh.Service
     /// </summary>
     public class Plateau_PSYSrv : SA_Std_Srv
     {
-        public Plateau_PSYSrv() : base(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.PSY) {
+        public Plateau_PSYSrv() : base(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.PLATEAU_PSY) {
             // These limits are read by the import checks below and by the suffix message, so
             // changing them changes both the rule and the text shown to users.
             base.NB_MAX_SA = 50;

@@ -544,17 +544,17 @@ namespace Quatevia.Arcanh.Service
                 {
                     case "0":
                         {
-                            objetMetier.TypeSAMT = SAMT.EnumTypeSAMT.Normal;
+                            objetMetier.TypeSAMT = SAMT.EnumTypeSAMT.NonConcerne;
                             break;
                         }
                     case "1":
                         {
-                            objetMetier.TypeSAMT = SAMT.EnumTypeSAMT.Urgence;
+                            objetMetier.TypeSAMT = SAMT.EnumTypeSAMT.Ambulatoire;
                             break;
                         }
                     case "2":
                         {
-                            objetMetier.TypeSAMT = SAMT.EnumTypeSAMT.Rdth;
+                            objetMetier.TypeSAMT = SAMT.EnumTypeSAMT.NonAmbulatoire;
                             break;
                         }
                 }
