@@ -314,7 +314,7 @@ namespace Quatevia.Arcanh.Service
                 {
 
                     ActSpe_SMURSrv sae_mcoSrv = new ActSpe_SMURSrv();
-                    SABAseSrv SAEMCOSrv = new SABAseSrv(SABase.enumTypeSA.SAE_MCO);
+                    SABAseSrv SAEMCOSrv = new SABAseSrv(SABase.enumTypeSA.ACTSPE_MCO);
 
                     StreamWriter swtemp1 = null, swtemp2 = null;
 
@@ -322,19 +322,19 @@ namespace Quatevia.Arcanh.Service
                     {
                         srReader = new StreamReader(nomFicExtrait + "Param_ActSpecMCO.txt", Encoding.Default);
                         swtemp1 = new StreamWriter(nomFicExtrait + "Param_ActSpecMCO_NEW.txt", false, Encoding.Default);
-                        swtemp2 = new StreamWriter(nomFicExtrait + "Param_SMUR_MCO.txt", false, Encoding.Default);
+                        swtemp2 = new StreamWriter(nomFicExtrait + "Param_SMUR_MCO.txt", true, Encoding.Default);
 
                         while ((ligneEnCours = srReader.ReadLine()) != null)
                         {
                             // Lines starting with "Q02" are moved into Param_SMUR_MCO.txt with
-                            // ";;" and their official label appended. That file is opened with
-                            // append set to false, so it replaces any Param_SMUR_MCO.txt taken
-                            // from the zip. The SMUR MCO region below then imports it, so this
-                            // region must stay ahead of that one.
+                            // ";;" and their official label (empty for an unknown code) appended.
+                            // They are added after the SMUR list taken from the zip. The SMUR MCO
+                            // region below then imports it, so this region must stay ahead of
+                            // that one.
                             if (ligneEnCours.StartsWith("Q02"))
                             {
                                 LibelleOfficiel libelleOfficiel = sae_mcoSrv.ObtenirLibelleOfficiel(ligneEnCours);
-                                swtemp2.WriteLine(ligneEnCours + ";;" + libelleOfficiel.Libelle);
+                                swtemp2.WriteLine(ligneEnCours + ";;" + (libelleOfficiel != null ? libelleOfficiel.Libelle : ""));
                             }
                             else
                             {
@@ -358,7 +358,7 @@ namespace Quatevia.Arcanh.Service
                             if (!row.Bloquant) continue;
                             string[] tabres = row.Erreur.Split(';');
                             listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "")
-                                       { TypeSA = SABase.enumTypeSA.SAE_MCO });
+                                       { TypeSA = SABase.enumTypeSA.ACTSPE_MCO });
                         }
                     }
                     finally
@@ -383,7 +383,7 @@ namespace Quatevia.Arcanh.Service
                         if (!row.Bloquant) continue;
                         string[] tabres = row.Erreur.Split(';');
                         listSa.Add(new SABase(tabres[0].Replace("\"", ""), tabres[1], tabres[2])
-                                   { TypeSA = SABase.enumTypeSA.SA_SMUR_MCO });
+                                   { TypeSA = SABase.enumTypeSA.ACTSPE_MCO_SMUR });
                     }
                     GererRapportsImportParam("SMUR", dsTemp, ref dtRapportSynthese, ref dtRapportDetail);
                     Etat.Etablissement.SanitaireMCO = true;
@@ -423,8 +423,8 @@ namespace Quatevia.Arcanh.Service
                     {
                         if (!row.Bloquant) continue;
                         string[] tabres = row.Erreur.Split(';');
-                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", tabres[1])
-                                   { TypeSA = SABase.enumTypeSA.SAMT_PLATEAUX });
+                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", tabres[tabres.Length - 1])
+                                   { TypeSA = SABase.enumTypeSA.SAMTPlateaux });
                     }
                     GererRapportsImportParam("SAMT Plateaux techniques SSR", dsTemp, ref dtRapportSynthese, ref dtRapportDetail);
                     Etat.Etablissement.SanitaireSSR = true;
@@ -442,7 +442,7 @@ namespace Quatevia.Arcanh.Service
                         ActSpe_SSRSrv sae_ssrSrv = new ActSpe_SSRSrv();
                         srReader = new StreamReader(nomFicExtrait + "Param_ActSpecSSR.txt", Encoding.Default);
                         swtemp1 = new StreamWriter(nomFicExtrait + "Param_ActSpecSSR_NEW.txt", false, Encoding.Default);
-                        swtemp2 = new StreamWriter(nomFicExtrait + "Param_MIG_SSR.txt", false, Encoding.Default);
+                        swtemp2 = new StreamWriter(nomFicExtrait + "Param_MIG_SSR.txt", true, Encoding.Default);
 
                         while ((ligneEnCours = srReader.ReadLine()) != null)
                         {
@@ -454,15 +454,15 @@ namespace Quatevia.Arcanh.Service
                                 libActSpe = libelleOfficiel.Libelle;
 
                             // Each line goes to the outputs whose prefix it matches. The 936611,
-                            // 936612, 936613 and "SSR" lines go to the new activities file with
-                            // their label. The "V" and "HORSMCO" lines go to Param_MIG_SSR.txt,
-                            // which the MIG SSR region imports afterwards. The "9329909" lines are
-                            // kept for a blocking error. A line matching none of the prefixes is
-                            // dropped.
+                            // 936612, 936613 and "SSR" lines go to the new activities file, a bare
+                            // code with its label. The "V" and "HORSMCO" lines are added to
+                            // Param_MIG_SSR.txt, which the MIG SSR region imports afterwards. The
+                            // "9329909" lines are kept for a blocking error. A line matching none
+                            // of the prefixes is dropped.
                             if (ligneEnCours.StartsWith("936611") || ligneEnCours.StartsWith("936612") ||
                                 ligneEnCours.StartsWith("936613") || ligneEnCours.StartsWith("SSR"))
                             {
-                                swtemp1.WriteLine(ligneEnCours + ";;" + libActSpe);
+                                swtemp1.WriteLine(ligneEnCours.Contains(";") ? ligneEnCours : ligneEnCours + ";;" + libActSpe);
                             }
                             if (ligneEnCours.StartsWith("V") || ligneEnCours.StartsWith("HORSMCO"))
                             {
@@ -505,7 +505,7 @@ namespace Quatevia.Arcanh.Service
                         {
                             if (!row.Bloquant) continue;
                             string[] tabres = row.Erreur.Split(';');
-                            listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "") { TypeSA = SABase.enumTypeSA.SAE_SSR });
+                            listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "") { TypeSA = SABase.enumTypeSA.ACTSPE_SSR });
                         }
                     }
                     finally
@@ -574,7 +574,7 @@ namespace Quatevia.Arcanh.Service
                 #region SAE PSY
                 if (File.Exists(nomFicExtrait + "Param_ActSpecPSY.txt"))
                 {
-                    SABAseSrv SAEPSYSrv = new SABAseSrv(SABase.enumTypeSA.SAE_PSY);
+                    SABAseSrv SAEPSYSrv = new SABAseSrv(SABase.enumTypeSA.ACTSPE_PSY);
                     dsTemp = SAEPSYSrv.ImporterSABaseListCheckBox(nomFicExtrait + "Param_ActSpecPSY.txt", true);
                     listSa.AddRange(SAEPSYSrv.ObtenirLesSA());
 
@@ -582,7 +582,7 @@ namespace Quatevia.Arcanh.Service
                     {
                         if (!row.Bloquant) continue;
                         string[] tabres = row.Erreur.Split(';');
-                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "") { TypeSA = SABase.enumTypeSA.SAE_PSY });
+                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "") { TypeSA = SABase.enumTypeSA.ACTSPE_PSY });
                     }
                     GererRapportsImportParam("Activités spécifiques PSY", dsTemp, ref dtRapportSynthese, ref dtRapportDetail);
                     Etat.Etablissement.SanitairePSY = true;
@@ -600,7 +600,7 @@ namespace Quatevia.Arcanh.Service
                     {
                         if (!row.Bloquant) continue;
                         string[] tabres = row.Erreur.Split(';');
-                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "") { TypeSA = SABase.enumTypeSA.SAMT_PLATEAUX_PSY });
+                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "") { TypeSA = SABase.enumTypeSA.PLATEAU_PSY });
                     }
                     GererRapportsImportParam("Plateaux spécifiques PSY", dsTemp, ref dtRapportSynthese, ref dtRapportDetail);
                     Etat.Etablissement.SanitairePSY = true;
@@ -618,7 +618,7 @@ namespace Quatevia.Arcanh.Service
                     {
                         if (!row.Bloquant) continue;
                         string[] tabres = row.Erreur.Split(';');
-                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), tabres[1], tabres[2]) { TypeSA = SABase.enumTypeSA.SAC_PSY_AMBULATOIRE });
+                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), tabres[1], tabres[2]) { TypeSA = SABase.enumTypeSA.SAMBU });
                     }
                     GererRapportsImportParam("Sections ambulatoires PSY", dsTemp, ref dtRapportSynthese, ref dtRapportDetail);
                     Etat.Etablissement.SanitairePSY = true;
@@ -628,7 +628,7 @@ namespace Quatevia.Arcanh.Service
                 #region CSE
                 if (File.Exists(nomFicExtrait + "Param_Consult_Externe.txt"))
                 {
-                    SABAseSrv cseSrv = new SABAseSrv(SABase.enumTypeSA.CSE);
+                    SABAseSrv cseSrv = new SABAseSrv(SABase.enumTypeSA.Consult);
                     dsTemp = cseSrv.ImporterSABaseListCheckBox(nomFicExtrait + "Param_Consult_Externe.txt", true);
                     listSa.AddRange(cseSrv.ObtenirLesSA());
 
@@ -636,7 +636,7 @@ namespace Quatevia.Arcanh.Service
                     {
                         if (!row.Bloquant) continue;
                         string[] tabres = row.Erreur.Split(';');
-                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "") { TypeSA = SABase.enumTypeSA.CSE });
+                        listSa.Add(new SABase(tabres[0].Replace("\"", ""), "", "") { TypeSA = SABase.enumTypeSA.Consult });
                     }
                     GererRapportsImportParam("Consultations et soins externes", dsTemp, ref dtRapportSynthese, ref dtRapportDetail);
                 }
@@ -911,10 +911,9 @@ namespace Quatevia.Arcanh.Service
         }
 
         /// <summary>
-        /// The source object is reused as the copy, so setting Id and Annee below also changes the
-        /// caller's object. The source Id is saved first for that reason, and both establishments
-        /// are then reloaded from the database so that etabSource and etabTemp are two separate
-        /// objects again.
+        /// The source object is saved as the copy (Id -1, new year) and then given back its Id and
+        /// year, so the caller's object is left as it was. Both establishments are then reloaded
+        /// from the database.
         /// </summary>
         public EtablissementBase DupliquerEtablissement(EtablissementBase etabSource, int annee)
         {
@@ -925,6 +924,7 @@ namespace Quatevia.Arcanh.Service
                 // together.
                 Etat.BaseArcanh.DemarrerTransaction();
                 long idEtabSource = etabSource.Id;
+                int anneeSource = etabSource.Annee;
                 EtablissementBase etabTemp = etabSource;
 
                 // An Id of -1 makes Enregistrer insert a new row instead of updating the source.
@@ -933,6 +933,8 @@ namespace Quatevia.Arcanh.Service
                 etabTemp.Annee = annee;
                 Enregistrer(etabTemp);
                 long idNouvelEtab = DerniereSequence();
+                etabSource.Id = idEtabSource;
+                etabSource.Annee = anneeSource;
                 
                 // reapropriation des objets clonés
 
@@ -995,7 +997,7 @@ namespace Quatevia.Arcanh.Service
                 }
 
                 // SAE_MCO
-                SABAseSrv saesrv = new SABAseSrv(SABase.enumTypeSA.SAE_MCO);
+                SABAseSrv saesrv = new SABAseSrv(SABase.enumTypeSA.ACTSPE_MCO);
                 foreach (SABase sa in saesrv.ObtenirLesSA(etabSource))
                 {
                     sa.Id = -1;
@@ -1004,7 +1006,7 @@ namespace Quatevia.Arcanh.Service
                 }
 
                 // SAE_PSY
-                saesrv = new SABAseSrv(SABase.enumTypeSA.SAE_PSY);
+                saesrv = new SABAseSrv(SABase.enumTypeSA.ACTSPE_PSY);
                 foreach (SABase sa in saesrv.ObtenirLesSA(etabSource))
                 {
                     sa.Id = -1;
@@ -1012,13 +1014,24 @@ namespace Quatevia.Arcanh.Service
                     saesrv.Enregistrer(sa);
                 }
 
-                // SAE_SSR
-                saesrv = new SABAseSrv(SABase.enumTypeSA.SAE_SSR);
+                // MIG_SSR (codes cochés)
+                saesrv = new SABAseSrv(SABase.enumTypeSA.MIG_SSR);
                 foreach (SABase sa in saesrv.ObtenirLesSA(etabSource))
                 {
                     sa.Id = -1;
                     sa.IdEtab = etabTemp.Id;
                     saesrv.Enregistrer(sa);
+                }
+
+                // SAE_SSR, SMUR, plateaux PSY et SAMBU PSY : sections code, suffixe, libellé
+                foreach (SA_Std_Srv saStdSrv in new SA_Std_Srv[] { new ActSpe_SSRSrv(), new ActSpe_SMURSrv(), new Plateau_PSYSrv(), new SAMBU_PSYSrv() })
+                {
+                    foreach (SABase sa in saStdSrv.ObtenirLesSAStd(etabSource.Id))
+                    {
+                        sa.Id = -1;
+                        sa.IdEtab = etabTemp.Id;
+                        saStdSrv.Enregistrer(sa);
+                    }
                 }
 
                 // LGG
@@ -1031,7 +1044,7 @@ namespace Quatevia.Arcanh.Service
                 }
 
                 //CSE
-                saesrv = new SABAseSrv(SABase.enumTypeSA.CSE);
+                saesrv = new SABAseSrv(SABase.enumTypeSA.Consult);
                 foreach (SABase sa in saesrv.ObtenirLesSA(etabSource))
                 {
                     sa.Id = -1;
@@ -1067,7 +1080,7 @@ namespace Quatevia.Arcanh.Service
                 }
 
                 //COUT_ANNEXE
-                saesrv = new SABAseSrv(SABase.enumTypeSA.BUDGET_ANNEXE);
+                saesrv = new SABAseSrv(SABase.enumTypeSA.BudgetsAnnexes);
                 foreach (SABase sa in saesrv.ObtenirLesSA(etabSource))
                 {
                     sa.Id = -1;
@@ -1134,7 +1147,7 @@ namespace Quatevia.Arcanh.Service
                     sac_psySrv.SupprimerParIdEtablissement(etab.Id);
                     SAMBU_PSYSrv sambu_psySrv = new SAMBU_PSYSrv();
                     sambu_psySrv.SupprimerParIdEtablissement(etab.Id);
-                    SABAseSrv saePSY = new SABAseSrv(SABase.enumTypeSA.SAE_PSY);
+                    SABAseSrv saePSY = new SABAseSrv(SABase.enumTypeSA.ACTSPE_PSY);
                     saePSY.SupprimerParIdEtablissement(etab.Id);
                     Plateau_PSYSrv plateauPSYSrv = new Plateau_PSYSrv();
                     plateauPSYSrv.SupprimerParIdEtablissement(etab.Id);
@@ -1143,7 +1156,7 @@ namespace Quatevia.Arcanh.Service
                 // Budgets annexes
                 if (forcerTousChamp || !etab.EtablissementPublic)
                 {
-                    SABAseSrv budgetSrv = new SABAseSrv(SABase.enumTypeSA.BUDGET_ANNEXE);
+                    SABAseSrv budgetSrv = new SABAseSrv(SABase.enumTypeSA.BudgetsAnnexes);
                     budgetSrv.SupprimerParIdEtablissement(etab.Id);
                 }
 
@@ -1165,7 +1178,7 @@ namespace Quatevia.Arcanh.Service
                     saesrv.SupprimerParIdEtablissement(etab.Id);
                     saesrv = new SABAseSrv(SABase.enumTypeSA.EBX_PSY);
                     saesrv.SupprimerParIdEtablissement(etab.Id);
-                    saesrv = new SABAseSrv(SABase.enumTypeSA.CSE);
+                    saesrv = new SABAseSrv(SABase.enumTypeSA.Consult);
                     saesrv.SupprimerParIdEtablissement(etab.Id);
                 }
                 
