@@ -1,35 +1,37 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using Quatevia.Arcanh.Domaine;
 using Quatevia.Arcanh.Service;
 using Quatevia.ArcanhBase.Common;
-using Quatevia.ArcanhBase.DAL;
 using Quatevia.ArcanhBase.Domaine;
 using Quatevia.ArcanhBase.Service;
 using Quatevia.ArcanhBase.Service.ImportFichier;
+using Quatevia.ePMSI;
+using Quatevia.Outils.ZipLib;
 using Xunit;
 
 namespace Quatevia.Arcanh.Tests
 {
     /// <summary>
-    /// Services de 003 : sections de l'établissement, typages LGG et LM. Base temporaire,
-    /// répertoire de données temporaire (campagne 2025), établissement courant Id 1.
+    /// Services de 003 : établissements, paquet d'identification, sections, typages LGG et LM.
+    /// Données du logiciel dans un répertoire temporaire, établissement courant Id 1.
     /// </summary>
     [Collection("Etat")]
     public class ServicesTests : IDisposable
     {
         readonly string _rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        readonly string _xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
 
+        /// <summary>
+        /// Démarrage du programme (campagne 2025), ses données sous le répertoire du test.
+        /// </summary>
         public ServicesTests()
         {
             Directory.CreateDirectory(_rep);
-            FixerEtat("_cheminTravailArcanh", _rep);
-            FixerEtat("_annee", 2025);
-            Etat.BaseArcanh = new GestionBase(new FileInfo(_rep + "Arcanh.db"));
-            Etat.BaseArcanh.CreationBase();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _rep);
+            Etat.InitialiserApplication(Etat.EnumTypeLogicel.RTC);
             Etat.Etablissement = new EtablissementBase { Id = 1, Finess = "123456789", RaisonSociale = "Clinique d'essai" };
         }
 
@@ -38,17 +40,8 @@ namespace Quatevia.Arcanh.Tests
             Etat.BaseArcanh.FermetureBase();
             Etat.BaseArcanh = null;
             Etat.Etablissement = null;
-            FixerEtat("_cheminTravailArcanh", null);
-            FixerEtat("_annee", 0);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _xdg);
             Directory.Delete(_rep, true);
-        }
-
-        /// <summary>
-        /// Répertoire de données et année qu'InitialiserApplication tire de l'exécutable.
-        /// </summary>
-        static void FixerEtat(string champ, object valeur)
-        {
-            typeof(Etat).GetField(champ, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, valeur);
         }
 
         string Fichier(string contenu)
@@ -226,5 +219,216 @@ namespace Quatevia.Arcanh.Tests
             Assert.Null(lggSrv.ObtenirLGG_Typage(1));
             Assert.Null(lmSrv.ObtenirLM_Typage(1));
         }
+
+        #region Etablissements
+        static readonly string[] LignesStd = { "93511;;SSR polyvalent", "93711;01;Psychiatrie adultes", "9327171;;Moteur", "936611;01;Atelier A", "Q0201;;SMUR terrestre", "93741;;ECT", "93731;;CMP" };
+        static readonly SABase.enumTypeSA[] FamillesCochees = { SABase.enumTypeSA.ACTSPE_MCO, SABase.enumTypeSA.ACTSPE_PSY, SABase.enumTypeSA.MIG_SSR, SABase.enumTypeSA.Consult };
+        static readonly string[] CodesCoches = { "93651", "93751", "V0101", "93471" };
+
+        static SA_Std_Srv[] FamillesStd()
+        {
+            return new SA_Std_Srv[] { new SAC_SSRSrv(), new SAC_PSYSrv(), new SAMTPlateauxSrv(), new ActSpe_SSRSrv(), new ActSpe_SMURSrv(), new Plateau_PSYSrv(), new SAMBU_PSYSrv() };
+        }
+
+        /// <summary>
+        /// Etablissement MCO, SSR et PSY enregistré, devenu l'établissement courant, avec une section
+        /// dans chaque famille.
+        /// </summary>
+        EtablissementBase EtablissementAvecSections(string finess, int annee)
+        {
+            EtablissementSrv srv = new EtablissementSrv();
+            EtablissementBase etab = new EtablissementBase { Id = -1, Finess = finess, RaisonSociale = "Clinique " + finess, Annee = annee, SanitaireMCO = true, SanitaireSSR = true, SanitairePSY = true };
+            srv.Enregistrer(etab);
+            etab.Id = srv.DerniereSequence();
+            Etat.Etablissement = etab;
+            new SAC_MCOSrv().ImporterSAC(Fichier("9301;;Médecine;01\n"), true, false);
+            new SAMT_Srv().ImporterSAMT(Fichier("9322;;Bloc;0;1\n"), true, false);
+            SA_Std_Srv[] familles = FamillesStd();
+            for (int i = 0; i < familles.Length; i++)
+            {
+                familles[i].ImporterSA(Fichier(LignesStd[i] + "\n"), true, false);
+            }
+            for (int i = 0; i < FamillesCochees.Length; i++)
+            {
+                new SABAseSrv(FamillesCochees[i]).Enregistrer(new SABase(CodesCoches[i], "", "") { IdEtab = etab.Id });
+            }
+            return etab;
+        }
+
+        /// <summary>
+        /// Sections de l'établissement, toutes familles : famille:code;suffixe;libellé.
+        /// </summary>
+        static List<string> Sections(long idEtab)
+        {
+            List<string> sections = new List<string>();
+            List<SABase> listeSA = new List<SABase>();
+            listeSA.AddRange(new SAC_MCOSrv().ObtenirLesSAC(idEtab));
+            listeSA.AddRange(new SAMT_Srv().ObtenirLesSAMT(idEtab));
+            foreach (SA_Std_Srv famille in FamillesStd())
+            {
+                listeSA.AddRange(famille.ObtenirLesSAStd(idEtab));
+            }
+            foreach (SABase.enumTypeSA famille in FamillesCochees)
+            {
+                listeSA.AddRange(new SABAseSrv(famille).ObtenirLesSA(new EtablissementBase { Id = idEtab }));
+            }
+            foreach (SABase sa in listeSA)
+            {
+                sections.Add(sa.TypeSA + ":" + sa.RacineSA + ";" + sa.SuffixeSaisi + ";" + sa.LibelleSaisi);
+            }
+            return sections;
+        }
+
+        [Fact]
+        public void Etablissements_EnregistrementParAnneeLectureEtChangementDeFiness()
+        {
+            EtablissementSrv srv = new EtablissementSrv();
+            Assert.Empty(srv.ObtenirLesEtablissements());
+            EtablissementBase etab = new EtablissementBase { Id = -1, Finess = "123456789", RaisonSociale = "Clinique", Annee = 2024, StatutEtab = EtablissementBase.EnumStatutEtab.EXOQN_PL, SanitaireMCO = true, EncSSR = false };
+            srv.Enregistrer(etab);
+            etab.Id = srv.DerniereSequence();
+            srv.Enregistrer(new EtablissementBase { Id = -1, Finess = "123456789", RaisonSociale = "Clinique", Annee = 2025 });
+            etab.RaisonSociale = "Clinique du Parc";
+            etab.SanitaireSSR = true;
+            srv.Enregistrer(etab);
+
+            Assert.Equal(2, srv.ObtenirLesEtablissements().Count);
+            EtablissementBase lu = srv.ObtenirUnEtablissement("123456789", 2024);
+            Assert.Equal(etab.Id, lu.Id);
+            Assert.Equal("Clinique du Parc", lu.RaisonSociale);
+            Assert.Equal(EtablissementBase.EnumStatutEtab.EXOQN_PL, lu.StatutEtab);
+            Assert.True(lu.SanitaireMCO == true && lu.SanitaireSSR == true && lu.EncSSR == false);
+            Assert.Null(lu.SanitaireHAD);
+            Assert.NotEqual(etab.Id, srv.ObtenirUnEtablissement("123456789", 2025).Id);
+            Assert.Null(srv.ObtenirUnEtablissement("123456789", 2023));
+
+            string donnees = Etat.CheminTravailArcanh;
+            Directory.CreateDirectory(donnees + "etab_123456789/Travail");
+            File.WriteAllText(donnees + "etab_123456789/Travail/classeur.txt", "x");
+            Assert.True(srv.ModifierFiness("987654321", etab));
+            Assert.True(File.Exists(donnees + "etab_987654321/Travail/classeur.txt"));
+            Assert.False(Directory.Exists(donnees + "etab_123456789"));
+        }
+
+        [Fact]
+        public void DupliquerEtablissement_LaCopieDeLAnneeSuivanteALesSections()
+        {
+            EtablissementBase source = EtablissementAvecSections("123456789", 2024);
+            long idSource = source.Id;
+
+            EtablissementBase copie = new EtablissementSrv().DupliquerEtablissement(source, 2025);
+
+            Assert.Equal(idSource, source.Id);
+            Assert.Equal(2024, source.Annee);
+            Assert.Equal(2025, copie.Annee);
+            Assert.Equal("123456789", copie.Finess);
+            Assert.NotEqual(idSource, copie.Id);
+            Assert.Equal(13, Sections(copie.Id).Count);
+            Assert.Equal(Sections(idSource), Sections(copie.Id));
+        }
+
+        [Fact]
+        public void SupprimerEtablissement_SectionsEtClasseurSupprimes()
+        {
+            EtablissementSrv srv = new EtablissementSrv();
+            EtablissementBase garde = EtablissementAvecSections("111111111", 2025);
+            EtablissementBase etab = EtablissementAvecSections("123456789", 2025);
+            new LGG_TypageSrv().Enregistrer(new LGG_Typage { IdEtab = etab.Id });
+            Etat.BaseArcanh.CreationNouvelleTable("CREATE TABLE DATA_STREAM (idEtab INTEGER PRIMARY KEY, stream BLOB, Version VARCHAR(20))");
+            Etat.BaseArcanh.ExecuterRequete("INSERT INTO DATA_STREAM (idEtab) VALUES (" + garde.Id + "), (" + etab.Id + ")");
+
+            srv.SupprimerEtablissement(etab);
+
+            Assert.Null(srv.ObtenirUnEtablissement("123456789", 2025));
+            Assert.Empty(Sections(etab.Id));
+            Assert.Null(new LGG_TypageSrv().ObtenirLGG_Typage(etab.Id));
+            Assert.Equal(13, Sections(garde.Id).Count);
+            Assert.Equal(garde.Id.ToString(), Etat.BaseArcanh.SelectionScalar("SELECT group_concat(idEtab) FROM DATA_STREAM"));
+        }
+        /// <summary>
+        /// Paquet d'identification .rtc tel que la plateforme le rend : finess_RTC_2025.info, le zip
+        /// des Param_*.txt que l'export écrit pour l'établissement courant, plus un code SMUR inconnu
+        /// (ancien format des activités spécifiques MCO) et un plateau inconnu, et manifeste.mnf
+        /// (empreinte des deux fichiers). alterer change le fichier .info après l'empreinte.
+        /// </summary>
+        string PaquetIdentification(string finess, bool alterer)
+        {
+            string dossier = _rep + "export/", paquet = _rep + "paquet/";
+            Directory.CreateDirectory(dossier);
+            Directory.CreateDirectory(paquet);
+            Dictionary<string, Action<string>> exports = new Dictionary<string, Action<string>>
+            {
+                { "IDENT", new EtablissementSrv().GenererFichierExportParam },
+                { "SAC_MCO", new SAC_MCOSrv().GenererFichierExportParam },
+                { "SMUR_MCO", new ActSpe_SMURSrv().GenererFichierExportParam },
+                { "ActSpecMCO", new SABAseSrv(SABase.enumTypeSA.ACTSPE_MCO).GenererFichierExportParam },
+                { "SAC_SSR", new SAC_SSRSrv().GenererFichierExportParam },
+                { "SAMT_PLATEAUX", new SAMTPlateauxSrv().GenererFichierExportParam },
+                { "ActSpecSSR", new ActSpe_SSRSrv().GenererFichierExportParam },
+                { "MIG_SSR", new SABAseSrv(SABase.enumTypeSA.MIG_SSR).GenererFichierExportParam },
+                { "SAC_PSY", new SAC_PSYSrv().GenererFichierExportParam },
+                { "SAMBU_PSY", new SAMBU_PSYSrv().GenererFichierExportParam },
+                { "ActSpecPSY", new SABAseSrv(SABase.enumTypeSA.ACTSPE_PSY).GenererFichierExportParam },
+                { "Plateaux_PSY", new Plateau_PSYSrv().GenererFichierExportParam },
+                { "SAMT", new SAMT_Srv().GenererFichierExportParam },
+                { "Consult_Externe", new SABAseSrv(SABase.enumTypeSA.Consult).GenererFichierExportParam }
+            };
+            foreach (KeyValuePair<string, Action<string>> export in exports)
+            {
+                export.Value(dossier + "Param_" + export.Key + ".txt");
+            }
+            File.AppendAllText(dossier + "Param_ActSpecMCO.txt", "Q0299\n", Encoding.Default);
+            File.AppendAllText(dossier + "Param_SAMT_PLATEAUX.txt", "9329999;;Plateau inconnu\n", Encoding.Default);
+            string dataZip = paquet + finess + ".2025.rtc.import_data.zip", info = paquet + "finess_RTC_2025.info";
+            new QuateviaZipNetLib { FolderToZip = dossier, ZipFileName = dataZip }.ZipFolder();
+            File.WriteAllText(info, "annee:2025\nfiness:" + finess + "\nraison:Clinique importée\n", Encoding.Default);
+            File.WriteAllText(paquet + "manifeste.mnf", ControlIntegrite.CalculVersion(new[] { info, dataZip }) + "\n");
+            if (alterer)
+            {
+                File.AppendAllText(info, "x");
+            }
+            string rtc = _rep + "RTC_2025_" + finess + ".rtc";
+            new QuateviaZipNetLib { FolderToZip = paquet, ZipFileName = rtc }.ZipFolder();
+            return rtc;
+        }
+
+        [Fact]
+        public void PaquetIdentification_EtablissementCreePuisParametrageImporte()
+        {
+            EtablissementBase source = EtablissementAvecSections("123456789", 2024);
+            string rtc = PaquetIdentification("987654321", false);
+            EtablissementSrv srv = new EtablissementSrv();
+            FileInfo dataZip = null;
+
+            EtablissementBase importe = srv.ImporterIdentificationEtablissement(rtc, ref dataZip);
+            Assert.Equal("987654321", importe.Finess);
+            Assert.Equal("Clinique importée", importe.RaisonSociale);
+            Assert.Equal(importe.Id, srv.ObtenirUnEtablissement("987654321", 2025).Id);
+
+            dsControle ds = srv.ImporterParametrage(dataZip, importe);
+
+            Assert.Equal(Sections(source.Id), Sections(importe.Id));
+            EtablissementBase lu = srv.ObtenirUnEtablissement("987654321", 2025);
+            Assert.True(lu.SanitaireMCO == true && lu.SanitaireSSR == true && lu.SanitairePSY == true);
+            List<string> rejets = new List<string>();
+            foreach (System.Data.DataRow ligne in ds.Tables["RAPPORT2"].Rows)
+            {
+                rejets.Add((string)ligne[1]);
+            }
+            Assert.Equal(new[] { "\"Q0299\";;", "\"Q0299\";;", "\"9329999\";;Plateau inconnu" }, rejets);
+            Assert.Contains(new TranscodageSrv().ObtenirAnciensCodesSA(), delegate(SABase sa) { return sa.RacineSA == "9329999" && sa.LibelleSaisi == "Plateau inconnu"; });
+        }
+
+        [Fact]
+        public void PaquetIdentification_FichierModifieRefuse()
+        {
+            string rtc = PaquetIdentification("987654321", true);
+            EtablissementSrv srv = new EtablissementSrv();
+            FileInfo dataZip = null;
+            ArcanhInfoException refus = Assert.Throws<ArcanhInfoException>(delegate { srv.ImporterIdentificationEtablissement(rtc, ref dataZip); });
+            Assert.Contains("signature", refus.Message);
+            Assert.Empty(srv.ObtenirLesEtablissements());
+        }
+        #endregion
     }
 }
