@@ -1123,6 +1123,10 @@ namespace Quatevia.Arcanh.Service
                     sacMCO.SupprimerSACParIdEtablissement(etab.Id);
                     ActSpe_SMURSrv sae_smurSrv = new ActSpe_SMURSrv();
                     sae_smurSrv.SupprimerParIdEtablissement(etab.Id);
+                }
+                // les activités spécifiques MCO servent aussi à l'HAD
+                if (forcerTousChamp || (etab.SanitaireMCO != true && etab.SanitaireHAD != true))
+                {
                     ActSpe_MCOSrv sae_mcoSrv = new ActSpe_MCOSrv();
                     sae_mcoSrv.SupprimerParIdEtablissement(etab.Id);
                 }

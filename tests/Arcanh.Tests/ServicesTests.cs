@@ -311,6 +311,23 @@ namespace Quatevia.Arcanh.Tests
         }
 
         [Fact]
+        public void Enregistrer_EtablissementHADGardeSesActivitesSpecifiquesMCO()
+        {
+            EtablissementSrv srv = new EtablissementSrv();
+            EtablissementBase etab = new EtablissementBase { Id = -1, Finess = "123456789", RaisonSociale = "HAD", Annee = 2025, SanitaireHAD = true };
+            srv.Enregistrer(etab);
+            etab.Id = srv.DerniereSequence();
+            SABAseSrv actSpeMCO = new SABAseSrv(SABase.enumTypeSA.ACTSPE_MCO);
+            actSpeMCO.Enregistrer(new SABase("93651", "", "") { IdEtab = etab.Id });
+
+            srv.Enregistrer(etab);
+            Assert.Single(actSpeMCO.ObtenirLesSA(etab));
+            etab.SanitaireHAD = false;
+            srv.Enregistrer(etab);
+            Assert.Empty(actSpeMCO.ObtenirLesSA(etab));
+        }
+
+        [Fact]
         public void DupliquerEtablissement_LaCopieDeLAnneeSuivanteALesSections()
         {
             EtablissementBase source = EtablissementAvecSections("123456789", 2024);
