@@ -8,7 +8,6 @@ using Quatevia.ArcanhBase.Service.ImportFichier;
 using Quatevia.ArcanhBase.Common;
 using SpreadsheetGear;
 using System.Globalization;
-using Quatevia.ArcanhBase.Data;
 using Quatevia.Arcanh.Service;
 using Quatevia.Arcanh.Domaine;
 using System.IO;
@@ -108,7 +107,7 @@ namespace Quatevia.Arcanh.Service
         private List<SABase> _listeplateauxPSYBase;
         
         //Actspé PSY
-        private List<SABase> _listeActSpecPSY = new SABAseSrv(SABase.enumTypeSA.ACTE_SPE_PSY).ObtenirLesSA();
+        private List<SABase> _listeActSpecPSY = new SABAseSrv(SABase.enumTypeSA.ACTSPE_PSY).ObtenirLesSA();
 
         //Actspé SSR
         private List<SABase> _listeActSpecSSR;
@@ -121,17 +120,17 @@ namespace Quatevia.Arcanh.Service
         private List<SABase> _listeConsult = new List<SABase>();
 
         //HAD
-        private List<SABase> _listeActSubs = new SABAseSrv(SABase.enumTypeSA.ACTE_SUBS).ObtenirLesSA();
+        private List<SABase> _listeActSubs = new SABAseSrv(SABase.enumTypeSA.ActSubs).ObtenirLesSA();
 
         //Structure générales
-        private List<SABase> _listeStr = new SABAseSrv(SABase.enumTypeSA.STRUCTURE).ObtenirLesSA();
+        private List<SABase> _listeStr = new SABAseSrv(SABase.enumTypeSA.Structure).ObtenirLesSA();
 
         //Budget
         private List<SABase> _listeActSpecMCO;
         private List<SABase> _listeActSpecMCOSansImput;
         private List<SABase> _listeActSpecMCO_SMUR;
                 
-        private List<SABase> _listeBudget = new SABAseSrv(SABase.enumTypeSA.BUDGET).ObtenirLesSA();
+        private List<SABase> _listeBudget = new SABAseSrv(SABase.enumTypeSA.BudgetsAnnexes).ObtenirLesSA();
 
         private LGG_Typage _lgg_Typage;
         private List<SABase> _listeLGG_Typage;
@@ -139,12 +138,12 @@ namespace Quatevia.Arcanh.Service
         //LGG
         public Dictionary<string,FeuilleARC> FeuillesARC = new Dictionary<string,FeuilleARC>();
 
-        private List<SABase> _listeLGG = new SABAseSrv(SABase.enumTypeSA.LOGISTIQUE_GEN).ObtenirLesSA();
+        private List<SABase> _listeLGG = new SABAseSrv(SABase.enumTypeSA.LGG).ObtenirLesSA();
 
         //LM 
         private LM_Typage _lm_Typage;
 
-        private List<SABase> _listeLM = new SABAseSrv(SABase.enumTypeSA.LIG_MEDIC).ObtenirLesSA(); 
+        private List<SABase> _listeLM = new SABAseSrv(SABase.enumTypeSA.LM).ObtenirLesSA(); 
 
         private ActiviteLogicielSrv _actLogSrv = new ActiviteLogicielSrv();
 
@@ -254,7 +253,7 @@ namespace Quatevia.Arcanh.Service
                     }
                     else
                     {
-                        if (sa.ModeSAMT == SAMT.EnumModeSAMT.SAMT_INTERNE)
+                        if (sa.ModeSAMT == SAMT.EnumModeSAMT.Interne)
                         {
                             _listeSAMT_INT.Add(sa);
                         }
@@ -267,7 +266,7 @@ namespace Quatevia.Arcanh.Service
                 }
 
                 //act MCO
-                _listeActSpecMCO = new SABAseSrv(SABase.enumTypeSA.ACTE_SPE_MCO).ObtenirLesSA();
+                _listeActSpecMCO = new SABAseSrv(SABase.enumTypeSA.ACTSPE_MCO).ObtenirLesSA();
                 // The MCO specific acts are split on the "imputations" label: those are moved to
                 // the SansImput list and removed from the main list, so no code appears in both.
                 _listeActSpecMCOSansImput = _listeActSpecMCO.FindAll(delegate(SABase o) { return o.LibOfficiel.InfoRTC.ToUpper() == C_INFO_LIB_OFF_IMPUTATION_SA; });
@@ -276,7 +275,7 @@ namespace Quatevia.Arcanh.Service
 
                 //Act SSR 
                 _listeActSpecSSR = new ActSpe_SSRSrv().ObtenirLesSAStd().Convertir<SABase>(SABAseSrv.ConvertirEnSABase);
-                List<SABase> listeActSSR = new SABAseSrv(SABase.enumTypeSA.ACTE_SPE_SSR).ObtenirLesSA();
+                List<SABase> listeActSSR = new SABAseSrv(SABase.enumTypeSA.MIG_SSR).ObtenirLesSA();
                 // Only SSR specific acts with an empty RTC label are added. Those carrying the
                 // imputation label go to the MIG "sans imput" list below.
                 _listeActSpecSSR.AddRange(listeActSSR.FindAll(delegate(SABase o) { return o.LibOfficiel.InfoRTC.ToUpper() == ""; }));
@@ -285,7 +284,7 @@ namespace Quatevia.Arcanh.Service
                 
                 _listeActSpec_MIGSSR_SansImput = listeActSSR.FindAll(delegate(SABase o) { return o.LibOfficiel.InfoRTC.ToUpper() == C_INFO_LIB_OFF_IMPUTATION_SA; });
 
-                _listeConsult = new SABAseSrv(SABase.enumTypeSA.CONSULT_SPE).ObtenirLesSA();
+                _listeConsult = new SABAseSrv(SABase.enumTypeSA.Consult).ObtenirLesSA();
 
                 //consult SSR filtré
                 _listeConsultSSR = _listeConsult.FindAll(o => o.CodeSASaisi.StartsWith(C_SA_CONSULT_SSR));
@@ -587,17 +586,17 @@ namespace Quatevia.Arcanh.Service
                     int colTypeLigne = feuillecnSheet.PlageCols[C_LGG].Debut;
 
                     string type = "Totalement internalisée";
-                    if (_lgg_Typage.TypageBlanch == LGG_Typage.EnumTypageBlanc.SousTraite) { type = "Totalement sous-traitée"; }
-                    else if (_lgg_Typage.TypageBlanch == LGG_Typage.EnumTypageBlanc.PartielSoustraitee) { type = "Partiellement sous-traitée"; }
+                    if (_lgg_Typage.TypageBlanch == LGG_Typage.EnumTypageBlanc.TotalSousTrait) { type = "Totalement sous-traitée"; }
+                    else if (_lgg_Typage.TypageBlanch == LGG_Typage.EnumTypageBlanc.PartielSousTrait) { type = "Partiellement sous-traitée"; }
                     else if (_lgg_Typage.TypageBlanch == LGG_Typage.EnumTypageBlanc.Groupement) { type = "Groupement"; }
                     cnSheet.Cells[dicoLigneInfo["ModeSAMT"], colTypeLigne].Value = type;
 
                     type = "Totalement internalisée";
-                    if (_lgg_Typage.TypageRestau == LGG_Typage.EnumTypageRest.SousTraite) { type = "Totalement sous-traitée"; }
-                    else if (_lgg_Typage.TypageRestau == LGG_Typage.EnumTypageRest.PartielSoustraitee) { type = "Partiellement sous-traitée"; }
+                    if (_lgg_Typage.TypageRestau == LGG_Typage.EnumTypageRest.TotalSousTrait) { type = "Totalement sous-traitée"; }
+                    else if (_lgg_Typage.TypageRestau == LGG_Typage.EnumTypageRest.PartielSousTrait) { type = "Partiellement sous-traitée"; }
                     else if (_lgg_Typage.TypageRestau == LGG_Typage.EnumTypageRest.Groupement) { type = "Groupement"; }
 
-                    if (_lgg_Typage.Rest == LGG_Typage.EnumDecoupageRestau.LIGA5)
+                    if (_lgg_Typage.Rest == LGG_Typage.EnumDecoupageRestau.Rest)
                         cnSheet.Cells[dicoLigneInfo["ModeSAMT"], colTypeLigne + 1].Value = type;
                     else
                         cnSheet.Cells[dicoLigneInfo["ModeSAMT"], colTypeLigne + 2].Value = type;
@@ -621,14 +620,14 @@ namespace Quatevia.Arcanh.Service
                             type = "Interne";
                             if (_lm_Typage.PharmaType == LM_Typage.EnumPharmaType.SousTraite) { type = "Sous-traitée"; }
                             if (_lm_Typage.PharmaType == LM_Typage.EnumPharmaType.Groupement) { type = "Groupement"; }
-                            if (_lm_Typage.PharmaType == LM_Typage.EnumPharmaType.NonConcerne) { type = "Non concerné"; }
+                            if (_lm_Typage.PharmaType == LM_Typage.EnumPharmaType.NC) { type = "Non concerné"; }
                         }
                         else if (code == "9362")  //STERILISATION
                         {
                             type = "Interne";
                             if (_lm_Typage.SterilType == LM_Typage.EnumSterilType.SousTraite) { type = "Sous-traitée"; }
                             if (_lm_Typage.SterilType == LM_Typage.EnumSterilType.Groupement) { type = "Groupement"; }
-                            if (_lm_Typage.SterilType == LM_Typage.EnumSterilType.NonConcerne) { type = "Non concerné"; }
+                            if (_lm_Typage.SterilType == LM_Typage.EnumSterilType.NC) { type = "Non concerné"; }
                         }
                         cnSheet.Cells[dicoLigneInfo["ModeSAMT"], iCol].Value = type;
                     }
@@ -1476,7 +1475,7 @@ namespace Quatevia.Arcanh.Service
                 dtRapportErr.Columns.Add("Sections en erreur");
                 dtRapportErr.Columns.Add("Section du TIC");
 
-                SABAseSrv compteSrv = new SABAseSrv(SABase.enumTypeSA.BUDGET);
+                SABAseSrv compteSrv = new SABAseSrv(SABase.enumTypeSA.BudgetsAnnexes);
 
                 this._classeurTIC = ClasseurBaseSrv.OuvrirClasseur(cheminFichier);
                 if (!_classeurTIC.WorkbookSet.HasLock) { _classeurTIC.WorkbookSet.GetLock(); }

@@ -229,7 +229,7 @@ namespace Quatevia.Arcanh.Service
 
                 if (Quatevia.ArcanhBase.Domaine.Etat.Etablissement.SanitaireMCO == true || Quatevia.ArcanhBase.Domaine.Etat.Etablissement.SanitaireHAD == true)
                 {
-                    Quatevia.ArcanhBase.Service.SABAseSrv sabMCO = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ActivitesSpecifiquesMCO);
+                    Quatevia.ArcanhBase.Service.SABAseSrv sabMCO = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ACTSPE_MCO);
                     sabMCO.GenererFichierExportParam(folder + "Param_ActSpecMCO.txt");
                 }
 
@@ -244,7 +244,7 @@ namespace Quatevia.Arcanh.Service
                     ActSpe_SSRSrv sabSSR = new ActSpe_SSRSrv();
                     sabSSR.GenererFichierExportParam(folder + "Param_ActSpecSSR.txt");
 
-                    SABAseSrv paramMigSsr = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.MigSsr);
+                    SABAseSrv paramMigSsr = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.MIG_SSR);
                     paramMigSsr.GenererFichierExportParam(folder + "Param_MIG_SSR.txt");
                 }
 
@@ -256,7 +256,7 @@ namespace Quatevia.Arcanh.Service
                     SAMBU_PSYSrv paramSAMBU = new SAMBU_PSYSrv();
                     paramSAMBU.GenererFichierExportParam(folder + "Param_SAMBU_PSY.txt");
 
-                    SABAseSrv sabMCO = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ActiviteSpecifiquePSY);
+                    SABAseSrv sabMCO = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ACTSPE_PSY);
                     sabMCO.GenererFichierExportParam(folder + "Param_ActSpecPSY.txt");
 
                     Plateau_PSYSrv paramPlateau = new Plateau_PSYSrv();
@@ -270,12 +270,12 @@ namespace Quatevia.Arcanh.Service
                 #endregion
 
                 #region ParamBudgetAnnexe
-                SABAseSrv paramBudgetSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.BudgetAnnexeSSR);
+                SABAseSrv paramBudgetSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.BudgetsAnnexes);
                 paramBudgetSrv.GenererFichierExportParam(folder + "Param_Budget_Annexe.txt");
                 #endregion
 
                 #region ParamConsultExt
-                SABAseSrv paramConsultSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ActiviteConsultExt);
+                SABAseSrv paramConsultSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.Consult);
                 paramConsultSrv.GenererFichierExportParam(folder + "Param_Consult_Externe.txt");
                 #endregion
 
