@@ -199,8 +199,6 @@ namespace Quatevia.Arcanh.Service
         {
             try
             {
-                // Lists filled with Add (the SAMT ones) are never cleared here. Calling this twice
-                // on the same instance adds each SAMT again.
                 if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
 
                 ProtegeTout(_workbook, false);
@@ -236,7 +234,9 @@ namespace Quatevia.Arcanh.Service
 
                 // Each SAMT goes into exactly one list, tested in order urgence, dialyse,
                 // radiothérapie. Only the remaining ones are split by internal or subcontracted
-                // mode, so an urgent subcontracted SAMT lands in DEF_URG.
+                // mode, so an urgent subcontracted SAMT lands in DEF_URG. The lists are emptied
+                // first, so a second call on the same instance does not add each SAMT again.
+                _listeSAMT_INT.Clear(); _listeSAMT_ST.Clear(); _listeSAMT_DEF_URG.Clear(); _listeSAMT_DEF_RDTH.Clear(); _listeSAMT_DEF_DIA.Clear();
                 foreach (Domaine.SAMT sa in listeSaamt)
                 {
                     if (sa.EstUrgence == true)
@@ -1841,8 +1841,7 @@ namespace Quatevia.Arcanh.Service
                 catch (Exception) { throw new ArcanhException("Extraction des données impossible : le fichier sélectionné n'est pas un classeur Arcanh valide.", "Import Classeur Arcanh") { AfficherStackTrace = false }; }
 
                 // The lists are rebuilt on this workbook after the source instance's InitVariables
-                // has run. Those lists were also filled on this instance before, and the SAMT
-                // lists are appended to, not cleared.
+                // has run.
                 InitVariables();
 
                 //L'import est effectué dans les fichiers plats

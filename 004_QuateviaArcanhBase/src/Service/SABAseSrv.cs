@@ -47,8 +47,8 @@ namespace Quatevia.ArcanhBase.Service
         }
 
         /// <summary>
-        /// Codes cochés par l'établissement, avec leur libellé officiel (vide si le code n'est plus
-        /// dans la liste officielle).
+        /// Codes cochés par l'établissement, avec leur libellé officiel, aussi libellé de la section
+        /// (vide si le code n'est plus dans la liste officielle).
         /// </summary>
         public List<SABase> ObtenirLesSA(EtablissementBase etab)
         {
@@ -63,6 +63,7 @@ namespace Quatevia.ArcanhBase.Service
                     sa.IdEtab = Convert.ToInt64(donnees[1]);
                     sa.TypeSA = _typeSA;
                     sa.LibOfficiel = ObtenirLibelleOfficiel(sa.RacineSA) ?? new LibelleOfficiel();
+                    sa.LibelleSaisi = sa.LibOfficiel.Libelle;
                     listeSA.Add(sa);
                 }
             }
