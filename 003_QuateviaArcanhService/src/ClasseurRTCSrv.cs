@@ -190,7 +190,7 @@ namespace Quatevia.Arcanh.Service
             get
             {
                 if (!this.FeuillesARC.ContainsKey(_workbook.ActiveSheet.Name)) { return false; }
-                // Identification has no import column but can still have its entries wiped.
+                // Identification's entries (the contact e-mails) can be wiped too.
                 return this.FeuillesARC[_workbook.ActiveSheet.Name].ColCodeImport > 0 || _workbook.ActiveSheet.Name == F_IDENT;
             }
         }
@@ -1774,12 +1774,16 @@ namespace Quatevia.Arcanh.Service
                                     {
                                         // With per-account entry off, a T3 amount mapped to
                                         // PT3PMX9 or PT3PNMX9 is also subtracted from the PT line
-                                        // of the same section. This only works if a TIC row whose
-                                        // code is P3 (mapped to PT) comes earlier in the sheet,
-                                        // because otherwise the "PT" key is missing and the lookup
-                                        // throws. Example: PT holds 1000 for a section and PT3PMX9
-                                        // brings 200, so PT drops to 800 and PT3PMX9 gets 200.
-                                        if (CompteRTC == "PT3PMX9" || CompteRTC == "PT3PNMX9") { this._Montant_CPTE_SA["PT"][codeSA] = this._Montant_CPTE_SA["PT"][codeSA] - montantTIC; }
+                                        // of the same section, whether the TIC row whose code is
+                                        // P3 (mapped to PT) comes before or after. Example: PT
+                                        // holds 1000 for a section and PT3PMX9 brings 200, so PT
+                                        // drops to 800 and PT3PMX9 gets 200.
+                                        if (CompteRTC == "PT3PMX9" || CompteRTC == "PT3PNMX9")
+                                        {
+                                            if (!this._Montant_CPTE_SA.ContainsKey("PT")) { this._Montant_CPTE_SA.Add("PT", new Dictionary<string, double>()); }
+                                            double montantPT; this._Montant_CPTE_SA["PT"].TryGetValue(codeSA, out montantPT);
+                                            this._Montant_CPTE_SA["PT"][codeSA] = montantPT - montantTIC;
+                                        }
                                     }
 
                                     lgnSACompte[codeSA] += montantTIC;
@@ -1846,6 +1850,9 @@ namespace Quatevia.Arcanh.Service
 
                 //L'import est effectué dans les fichiers plats
                 ImportToutFicherPlat(repExport, ref dsRapport, true);
+
+                // InitVariables unprotected the sheets: they are protected again, as after a generation.
+                this.ProtegeTout(_workbook, true);
             }
             //On catche les erreurs non-gérées
             catch (ArcanhException ex) { throw ex; }
@@ -1954,8 +1961,8 @@ namespace Quatevia.Arcanh.Service
                 file = new System.IO.StreamWriter(fichierPlat, false, System.Text.Encoding.Default);
 
                 // .xls/.xlsx files read column A as the account and columns K and L (indexes 10
-                // and 11) as debit and credit. The loop stops after 5 empty cells or at 100000
-                // rows, and only accounts starting with 6 or 7 are kept.
+                // and 11) as debit and credit. The loop stops after 5 empty cells in a row or at
+                // 100000 rows, and only accounts starting with 6 or 7 are kept.
                 if (info.Extension.ToLower() == ".xls" || info.Extension.ToLower() == ".xlsx")
                 {
                     //Ouverture du classeur et extraction des valeurs
@@ -1970,6 +1977,7 @@ namespace Quatevia.Arcanh.Service
                         //On récupère une valeur de la ligne
                         string valeur = oSheet.Cells[lig, 0].Text.Trim();
                         //Compteur pour le break
+                        if (!string.IsNullOrEmpty(valeur)) { vide = 0; }
                         if (vide >= 5) { break; }
                         if (string.IsNullOrEmpty(valeur))
                         {

@@ -106,8 +106,7 @@ namespace Quatevia.Arcanh.Service
                 else
                 {
                     if (_progression != null) _progression(_nbEtapes, ++_compteurEtapes, "Génération des fichiers pour la transmission");
-                    // The lock must be held before the workbook is read below. The finally block
-                    // closes the workbook only while the lock is still held.
+                    // The lock must be held before the workbook is read below.
                     _workBook.WorkbookSet.GetLock();
 
                     _classeurSrv.InitVariables();
@@ -185,7 +184,7 @@ namespace Quatevia.Arcanh.Service
             }
             finally
             {
-                if (_workBook != null && _workBook.WorkbookSet.HasLock)
+                if (_workBook != null)
                 {
                     _workBook.Close();
                 }
@@ -389,7 +388,7 @@ namespace Quatevia.Arcanh.Service
             {
                 // The WorkbookSet lock is taken here if the caller does not hold it, and the
                 // finally block always releases it. After each sheet the caller's lock is
-                // therefore gone; the caller's own finally block checks HasLock before closing.
+                // therefore gone.
                 if (!feuilleARC.Sheet.Workbook.WorkbookSet.HasLock) feuilleARC.Sheet.Workbook.WorkbookSet.GetLock();
                 journaliserClasseur = new StreamWriter(nomFichierExport, false, System.Text.Encoding.Default);
                 IWorksheet feuille = feuilleARC.Sheet;
