@@ -19,7 +19,7 @@ namespace Quatevia.Arcanh.Tests
     /// Données du logiciel dans un répertoire temporaire, établissement courant Id 1.
     /// </summary>
     [Collection("Etat")]
-    public class ServicesTests : IDisposable
+    public partial class ServicesTests : IDisposable
     {
         readonly string _rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
         readonly string _xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
