@@ -106,8 +106,7 @@ namespace Quatevia.Arcanh.Service
                 else
                 {
                     if (_progression != null) _progression(_nbEtapes, ++_compteurEtapes, "Génération des fichiers pour la transmission");
-                    // The lock must be held before the workbook is read below. The finally block
-                    // closes the workbook only while the lock is still held.
+                    // The lock must be held before the workbook is read below.
                     _workBook.WorkbookSet.GetLock();
 
                     _classeurSrv.InitVariables();
@@ -185,7 +184,7 @@ namespace Quatevia.Arcanh.Service
             }
             finally
             {
-                if (_workBook != null && _workBook.WorkbookSet.HasLock)
+                if (_workBook != null)
                 {
                     _workBook.Close();
                 }
@@ -229,7 +228,7 @@ namespace Quatevia.Arcanh.Service
 
                 if (Quatevia.ArcanhBase.Domaine.Etat.Etablissement.SanitaireMCO == true || Quatevia.ArcanhBase.Domaine.Etat.Etablissement.SanitaireHAD == true)
                 {
-                    Quatevia.ArcanhBase.Service.SABAseSrv sabMCO = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ActivitesSpecifiquesMCO);
+                    Quatevia.ArcanhBase.Service.SABAseSrv sabMCO = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ACTSPE_MCO);
                     sabMCO.GenererFichierExportParam(folder + "Param_ActSpecMCO.txt");
                 }
 
@@ -244,7 +243,7 @@ namespace Quatevia.Arcanh.Service
                     ActSpe_SSRSrv sabSSR = new ActSpe_SSRSrv();
                     sabSSR.GenererFichierExportParam(folder + "Param_ActSpecSSR.txt");
 
-                    SABAseSrv paramMigSsr = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.MigSsr);
+                    SABAseSrv paramMigSsr = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.MIG_SSR);
                     paramMigSsr.GenererFichierExportParam(folder + "Param_MIG_SSR.txt");
                 }
 
@@ -256,7 +255,7 @@ namespace Quatevia.Arcanh.Service
                     SAMBU_PSYSrv paramSAMBU = new SAMBU_PSYSrv();
                     paramSAMBU.GenererFichierExportParam(folder + "Param_SAMBU_PSY.txt");
 
-                    SABAseSrv sabMCO = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ActiviteSpecifiquePSY);
+                    SABAseSrv sabMCO = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ACTSPE_PSY);
                     sabMCO.GenererFichierExportParam(folder + "Param_ActSpecPSY.txt");
 
                     Plateau_PSYSrv paramPlateau = new Plateau_PSYSrv();
@@ -270,12 +269,12 @@ namespace Quatevia.Arcanh.Service
                 #endregion
 
                 #region ParamBudgetAnnexe
-                SABAseSrv paramBudgetSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.BudgetAnnexeSSR);
+                SABAseSrv paramBudgetSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.BudgetsAnnexes);
                 paramBudgetSrv.GenererFichierExportParam(folder + "Param_Budget_Annexe.txt");
                 #endregion
 
                 #region ParamConsultExt
-                SABAseSrv paramConsultSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ActiviteConsultExt);
+                SABAseSrv paramConsultSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.Consult);
                 paramConsultSrv.GenererFichierExportParam(folder + "Param_Consult_Externe.txt");
                 #endregion
 
@@ -389,7 +388,7 @@ namespace Quatevia.Arcanh.Service
             {
                 // The WorkbookSet lock is taken here if the caller does not hold it, and the
                 // finally block always releases it. After each sheet the caller's lock is
-                // therefore gone; the caller's own finally block checks HasLock before closing.
+                // therefore gone.
                 if (!feuilleARC.Sheet.Workbook.WorkbookSet.HasLock) feuilleARC.Sheet.Workbook.WorkbookSet.GetLock();
                 journaliserClasseur = new StreamWriter(nomFichierExport, false, System.Text.Encoding.Default);
                 IWorksheet feuille = feuilleARC.Sheet;
