@@ -51,11 +51,11 @@ namespace Quatevia.Arcanh
                 lblTitre.Text = "Autres sections";
                 // Each list has its own service built for its section type, so the two loads stay
                 // independent.
-                _sabaseStructSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.STR_RTC_CODIFIEE);
+                _sabaseStructSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.Structure);
                 List<LibelleOfficiel> lstLibStructOff = _sabaseStructSrv.ObtenirLibellesSAOfficiel();
                 ChargerListe(lstLibStructOff, lvStruct);
 
-                _sabaseActSubsSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ACT_RTC_SUB_CODIFIEE);
+                _sabaseActSubsSrv = new SABAseSrv(Quatevia.ArcanhBase.Domaine.SABase.enumTypeSA.ActSubs);
                 List<LibelleOfficiel> lstLibActSubsOff = _sabaseActSubsSrv.ObtenirLibellesSAOfficiel();
                 ChargerListe(lstLibActSubsOff, lvActSubs);
             }

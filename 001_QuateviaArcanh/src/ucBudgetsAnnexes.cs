@@ -7,7 +7,7 @@ namespace Quatevia.Arcanh
 {
     public partial class ucBudgetsAnnexes : Quatevia.ArcanhBase.IHM.ucSAListCheckBox
     {
-        public ucBudgetsAnnexes() : base(SABase.enumTypeSA.BUDGAN_PUBLIC, "Budgets annexes")
+        public ucBudgetsAnnexes() : base(SABase.enumTypeSA.BudgetsAnnexes, "Budgets annexes")
         {
             InitializeComponent();
         }

@@ -65,7 +65,7 @@ namespace Quatevia.Arcanh
                 foreach (SABase sabase in actspesmurSrv.ObtenirLesSAStd())
                     ListeNouveauCodesSA.Add(sabase);
 
-                SABAseSrv actreaMcoSrv = new SABAseSrv(SABase.enumTypeSA.ACTREA_SMUR);
+                SABAseSrv actreaMcoSrv = new SABAseSrv(SABase.enumTypeSA.ACTSPE_MCO_SMUR);
                 foreach (SABase sabase in actreaMcoSrv.ObtenirLesSA())
                     ListeNouveauCodesSA.Add(sabase);
 

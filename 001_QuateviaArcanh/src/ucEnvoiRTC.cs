@@ -135,9 +135,6 @@ namespace Quatevia.Arcanh
 
                 }
 
-                // These two flags are reset every time the page loads.
-                _transRTCSrv.CodeGenerique = false;
-                _transRTCSrv.ListeUrgences = false;
             }
 
             // The service is passed over even when the frame is disabled, so the export control

@@ -9,7 +9,6 @@ using Quatevia.ArcanhBase.Domaine;
 using Quatevia.Arcanh.Domaine;
 using Quatevia.Arcanh.Service;
 using Quatevia.ArcanhBase.IHM;
-using Quatevia.ArcanhBase.IHM.Specifique;
 
 namespace Quatevia.Arcanh
 {

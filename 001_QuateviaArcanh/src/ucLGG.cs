@@ -95,16 +95,16 @@ namespace Quatevia.Arcanh
                         // Each pair of radio buttons is set from a single enum value. If the
                         // stored value matches neither, both buttons end up unchecked.
                         rbRestauration.Checked = _lgg.Rest == LGG_Typage.EnumDecoupageRestau.Rest;
-                        rbRestaurationAutre.Checked = _lgg.Rest == LGG_Typage.EnumDecoupageRestau.RestAutre;
+                        rbRestaurationAutre.Checked = _lgg.Rest == LGG_Typage.EnumDecoupageRestau.AutreRest;
 
                         // Restoring by label text means changing a combo item's wording stops a
                         // saved value from being found.
                         PositionneListeParLibelle(cbTypageRestau, _lgg.TypageRestaurationLibelle);
                         PositionneListeParLibelle(cbTypageBlanch, _lgg.TypageBlanchisserieLibelle); 
-                        rbSectionsAdmin.Checked = _lgg.ServiceAdmin == LGG_Typage.EnumServiceAdmin.ServAdm;
-                        rbSectionsDirection.Checked = _lgg.ServiceAdmin == LGG_Typage.EnumServiceAdmin.DirGecon;
-                        rbService.Checked = _lgg.ServiceHospit == LGG_Typage.EnumServiceHospit.ServHosp;
-                        rbServiceHorsGarage.Checked = _lgg.ServiceHospit == LGG_Typage.EnumServiceHospit.ServHospHorsGarage;
+                        rbSectionsAdmin.Checked = _lgg.ServiceAdmin == LGG_Typage.EnumServiceAdmin.Admin;
+                        rbSectionsDirection.Checked = _lgg.ServiceAdmin == LGG_Typage.EnumServiceAdmin.Direction;
+                        rbService.Checked = _lgg.ServiceHospit == LGG_Typage.EnumServiceHospit.Hospit;
+                        rbServiceHorsGarage.Checked = _lgg.ServiceHospit == LGG_Typage.EnumServiceHospit.HospitGarage;
                         idLggEnCours = _lgg.Id;
                     }
                 }
@@ -136,7 +136,7 @@ namespace Quatevia.Arcanh
                     }
                     if (rbRestaurationAutre.Checked == true)
                     {
-                        _lgg.Rest = LGG_Typage.EnumDecoupageRestau.RestAutre;
+                        _lgg.Rest = LGG_Typage.EnumDecoupageRestau.AutreRest;
                     }
 
                     // The combo items are mapped to enum values by position: item 0 (empty) maps
@@ -150,20 +150,20 @@ namespace Quatevia.Arcanh
                     _lgg.TypageBlanch = valuesBlanc[this.cbTypageBlanch.SelectedIndex];
                     if (rbSectionsAdmin.Checked == true)
                     {
-                        _lgg.ServiceAdmin = LGG_Typage.EnumServiceAdmin.ServAdm;
+                        _lgg.ServiceAdmin = LGG_Typage.EnumServiceAdmin.Admin;
                     }
                     if (rbSectionsDirection.Checked == true)
                     {
-                        _lgg.ServiceAdmin = LGG_Typage.EnumServiceAdmin.DirGecon;
+                        _lgg.ServiceAdmin = LGG_Typage.EnumServiceAdmin.Direction;
                     }
 
                     if (rbService.Checked == true)
                     {
-                        _lgg.ServiceHospit = LGG_Typage.EnumServiceHospit.ServHosp;
+                        _lgg.ServiceHospit = LGG_Typage.EnumServiceHospit.Hospit;
                     }
                     if (rbServiceHorsGarage.Checked == true)
                     {
-                        _lgg.ServiceHospit = LGG_Typage.EnumServiceHospit.ServHospHorsGarage;
+                        _lgg.ServiceHospit = LGG_Typage.EnumServiceHospit.HospitGarage;
                     }
 
                     _lggSrv.Enregistrer(_lgg);

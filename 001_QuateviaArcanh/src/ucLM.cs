@@ -1,7 +1,6 @@
 namespace Quatevia.Arcanh {
     using System;
     using System.Windows.Forms;
-    using Quatevia.ArcanhBase.Share;
     using Quatevia.ArcanhBase.Domaine;
     using Quatevia.Arcanh.Service;
     using Quatevia.Arcanh.Domaine;
@@ -126,10 +125,10 @@ namespace Quatevia.Arcanh {
                     // save creates a new record.
                     if (_objetEncours != null) {
                         rbSteril_TypeInterne.Checked = _objetEncours.SterilType == LM_Typage.EnumSterilType.Interne;
-                        rbSteril_TypeSousTraite.Checked = _objetEncours.SterilType == LM_Typage.EnumSterilType.SousTraitee;
+                        rbSteril_TypeSousTraite.Checked = _objetEncours.SterilType == LM_Typage.EnumSterilType.SousTraite;
                         rbSteril_TypeGroupement.Checked = _objetEncours.SterilType == LM_Typage.EnumSterilType.Groupement;
                         rbPharma_TypeInterne.Checked = _objetEncours.PharmaType == LM_Typage.EnumPharmaType.Interne;
-                        rbPharma_TypeSousTraite.Checked = _objetEncours.PharmaType == LM_Typage.EnumPharmaType.Sous_traitee;
+                        rbPharma_TypeSousTraite.Checked = _objetEncours.PharmaType == LM_Typage.EnumPharmaType.SousTraite;
                         rbPharma_TypeGroupement.Checked = _objetEncours.PharmaType == LM_Typage.EnumPharmaType.Groupement;
                         _idEnCours = _objetEncours.Id;
                     }
@@ -162,25 +161,25 @@ namespace Quatevia.Arcanh {
                         _objetEncours.SterilType = LM_Typage.EnumSterilType.Interne;
                     }
                     else if (rbSteril_TypeSousTraite.Checked) {
-                        _objetEncours.SterilType = LM_Typage.EnumSterilType.SousTraitee;
+                        _objetEncours.SterilType = LM_Typage.EnumSterilType.SousTraite;
                     }
                     else if (rbSteril_TypeGroupement.Checked) {
                         _objetEncours.SterilType = LM_Typage.EnumSterilType.Groupement;
                     }
                     else {
-                        _objetEncours.SterilType = LM_Typage.EnumSterilType.Non_renseignee;
+                        _objetEncours.SterilType = LM_Typage.EnumSterilType.NC;
                     }
                     if (rbPharma_TypeInterne.Checked) {
                         _objetEncours.PharmaType = LM_Typage.EnumPharmaType.Interne;
                     }
                     else if (rbPharma_TypeSousTraite.Checked) {
-                        _objetEncours.PharmaType = LM_Typage.EnumPharmaType.Sous_traitee;
+                        _objetEncours.PharmaType = LM_Typage.EnumPharmaType.SousTraite;
                     }
                     else if (rbPharma_TypeGroupement.Checked) {
                         _objetEncours.PharmaType = LM_Typage.EnumPharmaType.Groupement;
                     }
                     else {
-                        _objetEncours.PharmaType = LM_Typage.EnumPharmaType.Non_renseignee;
+                        _objetEncours.PharmaType = LM_Typage.EnumPharmaType.NC;
                     }
                     _lmSrv.Enregistrer(_objetEncours);
                     // An id still at -1 means the service inserted a new row. Its id is read back
