@@ -78,9 +78,10 @@ namespace Quatevia.ArcanhBase.IHM
                                      "Version du logiciel : " + versionAssembly.ToString();
                     MessageEnc.MessageError("Problème de version du logiciel", message);
 
-                    // Close() here does not stop the constructor: the lock below is still taken
-                    // and the fields are still set before the form goes away.
+                    // The constructor stops here, so the lock below is not taken for a form
+                    // that goes away.
                     Close();
+                    return;
                 }
 
                 // Takes the single-user lock in the database; if another Windows account holds it,
