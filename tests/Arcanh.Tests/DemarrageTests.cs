@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
+using Quatevia.Arcanh.Properties;
+using Quatevia.Arcanh.Service;
+using Quatevia.ArcanhBase.Domaine;
+using Quatevia.ArcanhBase.IHM;
+using Quatevia.ArcanhBase.Service;
+using Xunit;
+
+namespace Quatevia.Arcanh.Tests
+{
+    /// <summary>
+    /// Démarrage du programme tel qu'il s'enchaîne, sous Xvfb, sur des données neuves : dans un
+    /// domaine où l'exécutable a tourné (argument calcsign, donc Etat.InitialiserApplication),
+    /// InitBaseEtPatch puis la fenêtre principale avec le menu du logiciel.
+    /// </summary>
+    [Collection("Etat")]
+    public class DemarrageTests
+    {
+        public class Demarrage : MarshalByRefObject
+        {
+            public string VersionEnregistreeAuPremierDemarrage()
+            {
+                Assert.True(Program.InitBaseEtPatch());
+                return new ParamSrv().ObtenirVersionLogiciel();
+            }
+
+            /// <summary>
+            /// Textes des noeuds de l'arbre du menu, à toute profondeur.
+            /// </summary>
+            public List<string> NoeudsDuMenu()
+            {
+                List<string> noeuds = new List<string>();
+                using (frmPrincipale fenetre = new frmPrincipale(Resources.MenuArcanh_RTC, Program.InitBaseEtPatch, new PatcheurRTCSrv()))
+                {
+                    fenetre.Show();
+                    TreeView arbre = (TreeView)fenetre.Controls.Find("trvMenu", true)[0];
+                    Stack<TreeNodeCollection> aVoir = new Stack<TreeNodeCollection>();
+                    aVoir.Push(arbre.Nodes);
+                    while (aVoir.Count > 0)
+                    {
+                        foreach (TreeNode noeud in aVoir.Pop())
+                        {
+                            noeuds.Add(noeud.Text.Trim());
+                            aVoir.Push(noeud.Nodes);
+                        }
+                    }
+                    Assert.Equal(System.Reflection.Assembly.GetEntryAssembly().GetName().Version.ToString(), Etat.VersionProduit);
+                    fenetre.Close();
+                }
+                return noeuds;
+            }
+        }
+
+        [Fact]
+        public void PremierDemarrage_VersionEnregistree_MenuUneFoisChaqueRubrique()
+        {
+            string xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            string rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", rep);
+            AppDomain domaine = AppDomain.CreateDomain("Arcanh", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domaine.ExecuteAssembly(typeof(Program).Assembly.Location, new[] { "calcsign" });
+                Demarrage demarrage = (Demarrage)domaine.CreateInstanceAndUnwrap(typeof(Demarrage).Assembly.FullName, typeof(Demarrage).FullName);
+
+                Assert.Equal(typeof(Program).Assembly.GetName().Version.ToString(), demarrage.VersionEnregistreeAuPremierDemarrage());
+                List<string> noeuds = demarrage.NoeudsDuMenu();
+
+                XmlDocument menu = new XmlDocument();
+                menu.LoadXml(Resources.MenuArcanh_RTC);
+                List<string> rubriques = new List<string>();
+                foreach (XmlElement element in menu.DocumentElement.SelectNodes("descendant::*"))
+                {
+                    rubriques.Add(element.GetAttribute("nom"));
+                }
+                noeuds.Sort();
+                rubriques.Sort();
+                Assert.Equal(rubriques, noeuds);
+            }
+            finally
+            {
+                AppDomain.Unload(domaine);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdg);
+                Directory.Delete(rep, true);
+            }
+        }
+    }
+}
