@@ -66,13 +66,13 @@ namespace Quatevia.Arcanh
                 bool saUHCD = false;
                 foreach (SAC_MCO saCMCO in saCMCOs)
                 {
-                    // Only the first matching branch is tested per section, so a code starting
-                    // with 9333 never counts as UHCD.
+                    // A section is of réanimation by its root 9333, and UHCD by the UHCD root
+                    // that SAC_MCO names (93415): the code is that root followed by its suffix.
                     if (saCMCO.CodeSASaisi.StartsWith("9333"))
                     {
                         saHosp = true;
                     }
-                    else if (saCMCO.CodeSASaisi.StartsWith("934") && saCMCO.CodeSASaisi.Contains("UHCD"))
+                    else if (saCMCO.CodeSASaisi.StartsWith(SAC_MCO.RACINE_UNITE_UHCD))
                     {
                         saUHCD = true;
                     }
