@@ -41,7 +41,7 @@ namespace Quatevia.Arcanh.Service
             Exception e = new Exception("Problème de synchronisation entre votre classeur et vos données paramètrées");
             try
             {
-                _nbEtapes = 4;
+                _nbEtapes = 5;
                 _compteurEtapes = 0;
 
                 if (_progression != null) _progression(_nbEtapes, ++_compteurEtapes, "Génération du classeur");

@@ -146,8 +146,9 @@ namespace Quatevia.ArcanhBase.IHM
                         if (!export && !string.IsNullOrEmpty(_environnmentPMSI) && MessageBox.Show("Continuez ?", "Transmission sur " + _environnmentPMSI.ToUpper() + " - EPMSI", MessageBoxButtons.OKCancel) == DialogResult.Cancel)
                             return;
                         // cheminExport stays null for an online send. For an export it holds the
-                        // chosen folder, where any previous archive has already been deleted.
-                        bool resultat = _transSrv.TraiterArchiveEPMSI(cheminExport, _environnmentPMSI.ToUpper(), null);
+                        // chosen folder, where any previous archive has already been deleted. The
+                        // steps of the processing move the balloon's bar.
+                        bool resultat = _transSrv.TraiterArchiveEPMSI(cheminExport, _environnmentPMSI.ToUpper(), ctrlProgression.AfficherProgression);
 
                         // The balloon is closed and set to null before the messages are shown, so
                         // the finally block does not close it a second time.
