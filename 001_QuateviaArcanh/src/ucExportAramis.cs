@@ -42,7 +42,7 @@ namespace Quatevia.Arcanh
                     if (!System.Diagnostics.Debugger.IsAttached)
                         Attente.Blend();
 
-                    FileInfo lFichier = null;
+                    FileInfo lFichier = new TransmissionRTCSrv().ExporterVersAramis(lFolderBrowserDialog.SelectedPath);
 
                     Attente.Close();
                     Attente = null;

@@ -208,6 +208,30 @@ namespace Quatevia.Arcanh.Service
                 }
                 Directory.CreateDirectory(folder);
 
+                GenererFichiersParam(folder);
+
+                _classeurSrv.ExporterDonneesSaisies(folder);
+
+                QuateviaZipNetLib zip = new QuateviaZipNetLib();
+                zip.FolderToZip = folder;
+                zip.ZipFileName = archive.FullName;
+                zip.ZipFolder();
+                return true;
+            }
+            catch (Exception ex)
+            {
+                throw new ArcanhException(ex, "FichierExport_ZIP");
+            }
+        }
+
+        /// <summary>
+        /// Paramétrage de l'établissement et de ses sections, un fichier Param_*.txt par famille dans
+        /// folder : celles des activités de l'établissement, puis celles de tout établissement.
+        /// </summary>
+        public void GenererFichiersParam(string folder)
+        {
+            try
+            {
                 #region ParamIDENT
                 EtablissementSrv identSrv = new EtablissementSrv();
                 identSrv.GenererFichierExportParam(folder + "Param_IDENT.txt");
@@ -283,18 +307,41 @@ namespace Quatevia.Arcanh.Service
                 // The result of this call is not written into the staging folder.
                 lggTypeageSrv.ObtenirLGG_Typage(Quatevia.ArcanhBase.Domaine.Etat.Etablissement.Id);
                 #endregion
-
-                _classeurSrv.ExporterDonneesSaisies(folder);
-
-                QuateviaZipNetLib zip = new QuateviaZipNetLib();
-                zip.FolderToZip = folder;
-                zip.ZipFileName = archive.FullName;
-                zip.ZipFolder();
-                return true;
             }
             catch (Exception ex)
             {
-                throw new ArcanhException(ex, "FichierExport_ZIP");
+                throw new ArcanhException(ex, "GenererFichiersParam");
+            }
+        }
+
+        /// <summary>
+        /// Export vers Aramis : les saisies du classeur enregistré (Onglet_*.txt) et le paramétrage des
+        /// sections (Param_*.txt), zippés chacun dans le répertoire de travail, dont CreerFichierExportAramis
+        /// fait SA_ARCAnH_&lt;FINESS&gt;_&lt;année&gt;.zip, avec le manifeste des deux, dans cheminArchive.
+        /// </summary>
+        public FileInfo ExporterVersAramis(string cheminArchive)
+        {
+            string repData = Etat.CheminEPMSI + @"Aramis_Data\", repSA = Etat.CheminEPMSI + @"Aramis_SA\";
+            string fichierData = Etat.CheminTravailEtab + _prefixeFichier + "data.zip", fichierSA = Etat.CheminTravailEtab + _prefixeFichier + "sa.zip";
+            try
+            {
+                // Staging folders rebuilt, and the generation leaves the working folder empty: the
+                // package holds only this export's files.
+                if (Directory.Exists(Etat.CheminEPMSI)) Directory.Delete(Etat.CheminEPMSI, true);
+                _classeurSrv = new ClasseurRTCSrv();
+                _workBook = _classeurSrv.GenererClasseur(null);
+                _classeurSrv.ExporterDonneesSaisies(repData);
+                Directory.CreateDirectory(repSA);
+                GenererFichiersParam(repSA);
+                new QuateviaZipNetLib { FolderToZip = repData, ZipFileName = fichierData }.ZipFolder();
+                new QuateviaZipNetLib { FolderToZip = repSA, ZipFileName = fichierSA }.ZipFolder();
+                return CreerFichierExportAramis(cheminArchive, fichierData, fichierSA);
+            }
+            finally
+            {
+                if (_workBook != null) _workBook.Close();
+                // The working folder goes into the next saved workbook: nothing of this export stays.
+                ClasseurBaseSrv.PurgerFichiersAnciens(Etat.CheminTravailEtab, "", 0);
             }
         }
 
