@@ -15,6 +15,7 @@ namespace Quatevia.Arcanh
         public ucActivitesSpecifiques_MCO()
             : base(SABase.enumTypeSA.ACTSPE_MCO, "Activités spécifiques MCO")
         {
+            InitializeComponent();
             TexteMessageInfo = "Il faut paramétrer toutes les activités spécifiques de votre établissement. Une colonne vous informe du traitement de chacune d’entre elle dans le classeur.";
             BoutonImporterDispo = true;
             TrierSelectionEnPremier = true;

@@ -172,6 +172,7 @@ namespace Quatevia.Arcanh
                     {
                         _lgg.Id = _lggSrv.DerniereSequence();
                     }
+                    idLggEnCours = _lgg.Id;
                     Etat.ModifEnCours = false;
                     return true;
                 }
@@ -242,6 +243,7 @@ namespace Quatevia.Arcanh
                     // Cancel reloads the saved values for the current establishment and throws
                     // away the changes made on screen.
                     ChargerEcran();
+                    Etat.ModifEnCours = false;
                 }
             }
             catch (Exception ex)

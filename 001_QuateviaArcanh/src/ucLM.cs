@@ -253,6 +253,7 @@ namespace Quatevia.Arcanh {
                 // values are left as they are.
                 if (Etat.Etablissement != null) {
                     this.ChargerEcran();
+                    Etat.ModifEnCours = false;
                 }
             }
             catch (Exception ex) {

@@ -1,7 +1,6 @@
 #region Using Directives
 using System;
 using System.Collections.Generic;
-using System.Text;
 using System.Windows.Forms;
 using Quatevia.ArcanhBase.Common;
 using Quatevia.ArcanhBase.Domaine;
@@ -281,12 +280,10 @@ namespace Quatevia.ArcanhBase.IHM
                 dsControle rapport = new SABAseSrv(_nomTableSAGere).ImporterSABaseListCheckBox(dialogue.FileName, false);
                 if (rapport.ERREUR.Rows.Count > 0)
                 {
-                    StringBuilder texte = new StringBuilder("Le fichier n'a pas été importé :");
-                    foreach (dsControle.ERREURRow erreur in rapport.ERREUR.Rows)
+                    using (frmRapport fenetre = new frmRapport("Import des sections : le fichier n'est pas importé", rapport))
                     {
-                        texte.AppendLine().Append("Ligne " + erreur.NumeroLigne + " : " + erreur.NomControle + " (" + erreur.Erreur + ")");
+                        fenetre.ShowDialog(this);
                     }
-                    MessageEnc.MessageError("Import des sections", texte.ToString());
                     return;
                 }
                 ChargerEcran();
