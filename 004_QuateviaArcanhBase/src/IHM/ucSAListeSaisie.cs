@@ -132,7 +132,6 @@ namespace Quatevia.ArcanhBase.IHM
                 liste.DropDownStyle = ComboBoxStyle.DropDownList;
                 liste.Width = largeur + 30;
                 liste.Items.AddRange(choix);
-                liste.Name = "cbChamp" + _champsFamille.Count;
                 pnChampsFamille.Controls.Add(libelle);
                 pnChampsFamille.Controls.Add(liste);
             }
