@@ -10,7 +10,7 @@ namespace Quatevia.Arcanh
         public ucMIG_SSR()
             : base(SABase.enumTypeSA.MIG_SSR, "MIG et activités hors MCO financées en SSR")
         {
-            TexteMessageInfo = "Cochez les missions et activités de votre établissement. Une colonne vous informe du traitement de chacune d'entre elles dans le classeur.";
+            TexteMessageInfo = "Cochez les missions et activités de l'établissement ; une colonne donne leur traitement dans le classeur.";
             BoutonImporterDispo = true;
             TrierSelectionEnPremier = true;
             AfficherColonneInfo = true;
