@@ -224,11 +224,11 @@ namespace Quatevia.Arcanh.Service
             string nomFicExtrait = fichierDataZip.DirectoryName + "\\";
             string ligneEnCours = "";
 
+            EtablissementBase etabsauv = Etat.Etablissement;
             try
             {
-                EtablissementBase etabsauv = Etat.Etablissement;
                 // Etat.Etablissement is switched to the target establishment because the section
-                // services and the activity flags below work on it.
+                // services and the activity flags below work on it; it is given back at the end.
                 Etat.Etablissement = etab;
 
                 // debut de transaction si aucune transaction n'est en cours
@@ -723,6 +723,7 @@ namespace Quatevia.Arcanh.Service
                 // failed.
                 ClasseurBaseSrv.PurgerFichiersAnciens(Etat.CheminTravailEtab, "", 0);
                 if (srReader != null) srReader.Close();
+                Etat.Etablissement = etabsauv;
             }
             return dsRetour;
         }

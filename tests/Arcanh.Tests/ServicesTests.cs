@@ -433,6 +433,9 @@ namespace Quatevia.Arcanh.Tests
                 rejets.Add((string)ligne[1]);
             }
             Assert.Equal(new[] { "\"Q0299\";;", "\"Q0299\";;", "\"9329999\";;Plateau inconnu" }, rejets);
+            // l'établissement courant est rendu ; les anciens codes sont ceux de l'établissement importé
+            Assert.Same(source, Etat.Etablissement);
+            Etat.Etablissement = importe;
             Assert.Contains(new TranscodageSrv().ObtenirAnciensCodesSA(), delegate(SABase sa) { return sa.RacineSA == "9329999" && sa.LibelleSaisi == "Plateau inconnu"; });
         }
 
