@@ -111,6 +111,8 @@ namespace Quatevia.ArcanhBase.IHM
                 // Runs before the null check on _menuXML, so on a user conflict _eventInitEtPatch
                 // is null here and the call throws into the catch below.
                 LancerInitEtPatch();
+                // The title shows the establishment that the start picked again.
+                SelectionEtablissement(false);
 
                 Cursor.Current = Cursors.WaitCursor;
                
