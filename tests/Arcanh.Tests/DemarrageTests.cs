@@ -55,8 +55,11 @@ namespace Quatevia.Arcanh.Tests
             }
         }
 
-        [Fact]
-        public void PremierDemarrage_VersionEnregistree_MenuUneFoisChaqueRubrique()
+        /// <summary>
+        /// Lance test sur un T créé dans un domaine où Quatevia.Arcanh.exe a tourné (calcsign), les
+        /// données du logiciel dans un répertoire neuf.
+        /// </summary>
+        internal static void DansLeProgramme<T>(Action<T> test) where T : MarshalByRefObject
         {
             string xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             string rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N"));
@@ -65,8 +68,21 @@ namespace Quatevia.Arcanh.Tests
             try
             {
                 domaine.ExecuteAssembly(typeof(Program).Assembly.Location, new[] { "calcsign" });
-                Demarrage demarrage = (Demarrage)domaine.CreateInstanceAndUnwrap(typeof(Demarrage).Assembly.FullName, typeof(Demarrage).FullName);
+                test((T)domaine.CreateInstanceAndUnwrap(typeof(T).Assembly.FullName, typeof(T).FullName));
+            }
+            finally
+            {
+                AppDomain.Unload(domaine);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdg);
+                Directory.Delete(rep, true);
+            }
+        }
 
+        [Fact]
+        public void PremierDemarrage_VersionEnregistree_MenuUneFoisChaqueRubrique()
+        {
+            DansLeProgramme(delegate(Demarrage demarrage)
+            {
                 Assert.Equal(typeof(Program).Assembly.GetName().Version.ToString(), demarrage.VersionEnregistreeAuPremierDemarrage());
                 List<string> noeuds = demarrage.NoeudsDuMenu();
 
@@ -80,13 +96,7 @@ namespace Quatevia.Arcanh.Tests
                 noeuds.Sort();
                 rubriques.Sort();
                 Assert.Equal(rubriques, noeuds);
-            }
-            finally
-            {
-                AppDomain.Unload(domaine);
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdg);
-                Directory.Delete(rep, true);
-            }
+            });
         }
     }
 }
