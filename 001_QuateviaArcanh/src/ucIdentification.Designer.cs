@@ -377,9 +377,9 @@ namespace Quatevia.Arcanh
             this.chkMontantParCpte.AutoSize = true;
             this.chkMontantParCpte.Location = new System.Drawing.Point(15, 182);
             this.chkMontantParCpte.Name = "chkMontantParCpte";
-            this.chkMontantParCpte.Size = new System.Drawing.Size(290, 17);
+            this.chkMontantParCpte.Size = new System.Drawing.Size(180, 17);
             this.chkMontantParCpte.TabIndex = 10;
-            this.chkMontantParCpte.Text = "Saisie des montants par compte (onglet cpte_CN)";
+            this.chkMontantParCpte.Text = "Saisie des montants par compte";
             this.chkMontantParCpte.UseVisualStyleBackColor = true;
             // 
             // btValider
