@@ -100,6 +100,11 @@ namespace SpreadsheetGear.Windows.Forms
 
         public event CellEndEditEventHandler CellEndEdit;
 
+        /// <summary>
+        /// L'utilisateur a choisi un autre onglet (le classeur a une autre feuille active).
+        /// </summary>
+        public event EventHandler ActiveTabChanged;
+
         public WorkbookView()
         {
             _onglets.Dock = DockStyle.Fill;
@@ -216,6 +221,15 @@ namespace SpreadsheetGear.Windows.Forms
             IRange active = feuille.WindowInfo.ActiveCell;
             int nbLignes = Math.Max(dimension == null ? 1 : dimension.End.Row, active.Row + 1);
             int nbColonnes = Math.Max(dimension == null ? 1 : dimension.End.Column, active.Column + 1);
+            // Mono's grid keeps its horizontal scroll when its columns shrink, and fails to move a
+            // current cell out of rows it removes: it goes back to its top left cell, then has none.
+            int haut = PremiereVisible(_grille.Rows.Cast<DataGridViewBand>().ToList(), 0);
+            int gauche = PremiereVisible(_grille.Columns.Cast<DataGridViewBand>().ToList(), 0);
+            if (haut >= 0 && gauche >= 0)
+            {
+                _grille.CurrentCell = _grille[gauche, haut];
+            }
+            _grille.CurrentCell = null;
             _grille.RowCount = 0;
             _grille.ColumnCount = nbColonnes;
             for (int colonne = 0; colonne < nbColonnes; colonne++)
@@ -301,6 +315,10 @@ namespace SpreadsheetGear.Windows.Forms
                 ReleaseLock();
             }
             Afficher();
+            if (ActiveTabChanged != null)
+            {
+                ActiveTabChanged(this, EventArgs.Empty);
+            }
         }
 
         private void Grille_CellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
