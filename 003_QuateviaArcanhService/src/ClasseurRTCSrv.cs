@@ -435,12 +435,14 @@ namespace Quatevia.Arcanh.Service
                 dateModifClassSauv = DateTime.Now;
                 ((IWorksheet)_workbook.Sheets["Identification"]).Cells["E9"].Formula = "'" + dateModifClassSauv.ToString("dd-MM-yyyy HH:mm");
                                
-                this.ProtegeTout(_workbook, true);
             }
             //On catche les erreurs non-gérées
             catch (Exception ex) { throw ex; }
             finally
             {
+                // A refused entry throws: the sheets are protected again all the same, so the
+                // workbook view keeps its locked cells.
+                this.ProtegeTout(_workbook, true);
                 if (_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
             }
                         
