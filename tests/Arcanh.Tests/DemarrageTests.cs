@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Quatevia.Arcanh.Properties;
 using Quatevia.Arcanh.Service;
+using Quatevia.ArcanhBase.DAL;
 using Quatevia.ArcanhBase.Domaine;
 using Quatevia.ArcanhBase.IHM;
 using Quatevia.ArcanhBase.Service;
@@ -49,10 +50,33 @@ namespace Quatevia.Arcanh.Tests
                         }
                     }
                     Assert.Equal(System.Reflection.Assembly.GetEntryAssembly().GetName().Version.ToString(), Etat.VersionProduit);
+                    AttendreControleDeVersion();
                     fenetre.Close();
                 }
                 return noeuds;
             }
+        }
+
+        /// <summary>
+        /// Le contrôle de version, lancé en tâche de fond au chargement de la fenêtre, se termine en
+        /// notant son résultat dans le journal d'activité : on l'attend (lu par une autre connexion)
+        /// avant de fermer la fenêtre, qui ferme la base.
+        /// </summary>
+        static void AttendreControleDeVersion()
+        {
+            GestionBase lecture = new GestionBase(new FileInfo(Etat.Ficher_BDD_Arcanh));
+            lecture.CreationBase();
+            for (int essai = 0; essai < 100; essai++)
+            {
+                try
+                {
+                    if (lecture.VerificationTableExist("ACTIVITE_LOGICIEL") && lecture.SelectionCount("SELECT count(*) FROM ACTIVITE_LOGICIEL") > 0)
+                        break;
+                }
+                catch (Exception) { }
+                System.Threading.Thread.Sleep(100);
+            }
+            lecture.FermetureBase();
         }
 
         /// <summary>

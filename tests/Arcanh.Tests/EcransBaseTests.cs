@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Windows.Forms;
 using Quatevia.ArcanhBase.Common;
 using Quatevia.ArcanhBase.DAL;
@@ -131,10 +129,8 @@ namespace Quatevia.Arcanh.Tests
         {
             readonly frmPrincipale _fenetre;
 
-            public FenetrePrincipale(string donnees)
+            public FenetrePrincipale()
             {
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", donnees);
-                Etat.InitialiserApplication(Etat.EnumTypeLogicel.RTC);
                 new ParamSrv().Enregistrer_FinessEtabCourant("base de départ");
                 _fenetre = new frmPrincipale("<Menus/>", delegate { return true; }, null);
             }
@@ -169,32 +165,11 @@ namespace Quatevia.Arcanh.Tests
             }
         }
 
-        /// <summary>
-        /// frmPrincipale lit la version de l'exécutable d'entrée, que le domaine des tests n'a pas :
-        /// elle est construite dans un domaine où un exécutable vide a d'abord été lancé.
-        /// </summary>
-        AppDomain DomaineAvecExecutable()
-        {
-            AssemblyBuilder assemblage = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("Lanceur"), AssemblyBuilderAccess.Save, _rep);
-            TypeBuilder type = assemblage.DefineDynamicModule("Lanceur", "Lanceur.exe").DefineType("Lanceur", TypeAttributes.Public);
-            MethodBuilder main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(void), Type.EmptyTypes);
-            main.GetILGenerator().Emit(OpCodes.Ret);
-            type.CreateType();
-            assemblage.SetEntryPoint(main);
-            assemblage.Save("Lanceur.exe");
-            AppDomain domaine = AppDomain.CreateDomain("Arcanh", null, AppDomain.CurrentDomain.SetupInformation);
-            domaine.ExecuteAssembly(_rep + "Lanceur.exe");
-            return domaine;
-        }
-
         [Fact]
         public void BasculerBase_OuvrirDeplacerImporter_IniEtBaseSuivent()
         {
-            string xdg = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            AppDomain domaine = DomaineAvecExecutable();
-            try
+            DemarrageTests.DansLeProgramme(delegate(FenetrePrincipale fenetre)
             {
-                FenetrePrincipale fenetre = (FenetrePrincipale)domaine.CreateInstanceAndUnwrap(typeof(FenetrePrincipale).Assembly.FullName, typeof(FenetrePrincipale).FullName, false, 0, null, new object[] { _rep + "donnees" }, null, null);
                 string depart = fenetre.FichierEnCours;
                 string autre = _rep + "autre.db";
                 string deplacee = _rep + "deplacee.db";
@@ -217,12 +192,7 @@ namespace Quatevia.Arcanh.Tests
                 Assert.Equal(deplacee, fenetre.FichierEnCours);
                 Assert.Equal("base de départ", fenetre.Marque);
                 Assert.Equal("autre base", fenetre.MarqueDe(deplacee + "backup", null));
-            }
-            finally
-            {
-                AppDomain.Unload(domaine);
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdg);
-            }
+            });
         }
     }
 }
