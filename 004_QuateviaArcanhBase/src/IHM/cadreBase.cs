@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Quatevia.ArcanhBase.Common;
 using Quatevia.ArcanhBase.Domaine;
+using Quatevia.ArcanhBase.Service.ImportFichier;
 #endregion
 
 namespace Quatevia.ArcanhBase.IHM
@@ -135,6 +136,36 @@ namespace Quatevia.ArcanhBase.IHM
         public void PositionneListeParLibelle(ComboBox liste, string libelle)
         {
             liste.SelectedIndex = liste.FindStringExact(libelle ?? "");
+        }
+        #endregion
+
+        #region Import de sections
+        /// <summary>
+        /// Fichier de sections choisi par l'utilisateur, null s'il renonce.
+        /// </summary>
+        protected string ChoisirFichierSections()
+        {
+            OpenFileDialog dialogue = new OpenFileDialog();
+            dialogue.Title = "Importer les sections";
+            dialogue.Filter = "Fichiers texte (*.txt;*.csv)|*.txt;*.csv|Tous les fichiers (*.*)|*.*";
+            return dialogue.ShowDialog() == DialogResult.OK ? dialogue.FileName : null;
+        }
+
+        /// <summary>
+        /// Montre le rapport d'un import de sections dont le fichier a des erreurs (il n'est pas
+        /// importé) ; vrai dans ce cas.
+        /// </summary>
+        protected bool MontrerRapportImportRefuse(dsControle rapport)
+        {
+            if (rapport.ERREUR.Rows.Count == 0)
+            {
+                return false;
+            }
+            using (frmRapport fenetre = new frmRapport("Import des sections : le fichier n'est pas importé", rapport))
+            {
+                fenetre.ShowDialog(this);
+            }
+            return true;
         }
         #endregion
 

@@ -270,20 +270,14 @@ namespace Quatevia.ArcanhBase.IHM
         {
             try
             {
-                OpenFileDialog dialogue = new OpenFileDialog();
-                dialogue.Title = "Importer les sections";
-                dialogue.Filter = "Fichiers texte (*.txt;*.csv)|*.txt;*.csv|Tous les fichiers (*.*)|*.*";
-                if (dialogue.ShowDialog() != DialogResult.OK)
+                string fichier = ChoisirFichierSections();
+                if (fichier == null)
                 {
                     return;
                 }
-                dsControle rapport = new SABAseSrv(_nomTableSAGere).ImporterSABaseListCheckBox(dialogue.FileName, false);
-                if (rapport.ERREUR.Rows.Count > 0)
+                dsControle rapport = new SABAseSrv(_nomTableSAGere).ImporterSABaseListCheckBox(fichier, false);
+                if (MontrerRapportImportRefuse(rapport))
                 {
-                    using (frmRapport fenetre = new frmRapport("Import des sections : le fichier n'est pas importé", rapport))
-                    {
-                        fenetre.ShowDialog(this);
-                    }
                     return;
                 }
                 ChargerEcran();

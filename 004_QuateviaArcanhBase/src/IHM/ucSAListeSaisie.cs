@@ -379,22 +379,16 @@ namespace Quatevia.ArcanhBase.IHM
                 {
                     return;
                 }
-                OpenFileDialog dialogue = new OpenFileDialog();
-                dialogue.Title = "Importer les sections";
-                dialogue.Filter = "Fichiers texte (*.txt;*.csv)|*.txt;*.csv|Tous les fichiers (*.*)|*.*";
-                if (dialogue.ShowDialog() != DialogResult.OK)
+                string fichier = ChoisirFichierSections();
+                if (fichier == null)
                 {
                     return;
                 }
                 bool ecraser = MessageEnc.MessageAsk("Importer les sections", "Les sections du fichier remplacent-elles celles de l'établissement ?\n(Non : elles s'y ajoutent.)");
-                dsControle rapport = ImporterFichier(dialogue.FileName, ecraser);
+                dsControle rapport = ImporterFichier(fichier, ecraser);
                 ChargerEcran();
-                if (rapport.ERREUR.Rows.Count > 0)
+                if (MontrerRapportImportRefuse(rapport))
                 {
-                    using (frmRapport fenetre = new frmRapport("Import des sections : le fichier n'est pas importé", rapport))
-                    {
-                        fenetre.ShowDialog(this);
-                    }
                     return;
                 }
                 MessageEnc.MesssageToolTip("", "Import effectué avec succès", btImporter);
