@@ -139,6 +139,25 @@ namespace Quatevia.ArcanhBase.IHM
         }
         #endregion
 
+        /// <summary>
+        /// Enregistrement demandé par un bouton de l'écran : une infobulle sur le bouton dit qu'il a
+        /// réussi, une erreur est affichée.
+        /// </summary>
+        protected void EnregistrerDepuisBouton(Control bouton)
+        {
+            try
+            {
+                if (EnregistrerSaisie())
+                {
+                    MessageEnc.MesssageToolTip("", "Données enregistrées avec succès", bouton);
+                }
+            }
+            catch (Exception ex)
+            {
+                AfficherErreur(ex);
+            }
+        }
+
         #region Import de sections
         /// <summary>
         /// Fichier de sections choisi par l'utilisateur, null s'il renonce.

@@ -159,17 +159,7 @@ namespace Quatevia.ArcanhBase.IHM
 
         private void btEnregistrer_Click(object sender, EventArgs e)
         {
-            try
-            {
-                if (EnregistrerSaisie())
-                {
-                    MessageEnc.MesssageToolTip("", "Données enregistrées avec succès", btEnregistrer);
-                }
-            }
-            catch (Exception ex)
-            {
-                AfficherErreur(ex);
-            }
+            EnregistrerDepuisBouton(btEnregistrer);
         }
 
         private void btAnnuler_Click(object sender, EventArgs e)
