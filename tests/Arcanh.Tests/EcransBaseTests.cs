@@ -19,27 +19,8 @@ namespace Quatevia.Arcanh.Tests
     /// Base temporaire, établissement courant Id 1.
     /// </summary>
     [Collection("Etat")]
-    public class EcransBaseTests : IDisposable
+    public class EcransBaseTests : AvecBaseTemporaire
     {
-        readonly string _rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-
-        public EcransBaseTests()
-        {
-            Directory.CreateDirectory(_rep);
-            Etat.BaseArcanh = new GestionBase(new FileInfo(_rep + "Arcanh.db"));
-            Etat.BaseArcanh.CreationBase();
-            Etat.Etablissement = new EtablissementBase { Id = 1, Finess = "123456789", RaisonSociale = "Clinique d'essai" };
-        }
-
-        public void Dispose()
-        {
-            Etat.BaseArcanh.FermetureBase();
-            Etat.BaseArcanh = null;
-            Etat.Etablissement = null;
-            Etat.ModifEnCours = false;
-            Directory.Delete(_rep, true);
-        }
-
         static List<string> Codes(System.Collections.IEnumerable elements)
         {
             List<string> codes = new List<string>();

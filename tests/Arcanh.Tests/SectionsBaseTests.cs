@@ -17,26 +17,8 @@ namespace Quatevia.Arcanh.Tests
     /// import d'un fichier de codes, transcodage N-1. Base temporaire, établissement courant Id 1.
     /// </summary>
     [Collection("Etat")]
-    public class SectionsBaseTests : IDisposable
+    public class SectionsBaseTests : AvecBaseTemporaire
     {
-        readonly string _rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-
-        public SectionsBaseTests()
-        {
-            Directory.CreateDirectory(_rep);
-            Etat.BaseArcanh = new GestionBase(new FileInfo(_rep + "Arcanh.db"));
-            Etat.BaseArcanh.CreationBase();
-            Etat.Etablissement = new EtablissementBase { Id = 1, Finess = "123456789", RaisonSociale = "Clinique d'essai" };
-        }
-
-        public void Dispose()
-        {
-            Etat.BaseArcanh.FermetureBase();
-            Etat.BaseArcanh = null;
-            Etat.Etablissement = null;
-            Directory.Delete(_rep, true);
-        }
-
         string Fichier(string contenu)
         {
             string nom = _rep + Guid.NewGuid().ToString("N") + ".txt";
@@ -163,6 +145,31 @@ namespace Quatevia.Arcanh.Tests
             string html = File.ReadAllText(_rep + "00aana.html", Encoding.Default);
             Assert.Contains("<td>930101</td><td>Médecine A</td><td>930112</td><td>Médecine interne</td>", WebUtility.HtmlDecode(html));
             Assert.Contains("Plateau &lt;moteur&gt;", html);
+        }
+    }
+
+    /// <summary>
+    /// Base temporaire (Arcanh.db dans un répertoire du test), établissement courant Id 1.
+    /// </summary>
+    public abstract class AvecBaseTemporaire : IDisposable
+    {
+        protected readonly string _rep = Path.Combine(Path.GetTempPath(), "arcanh_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+
+        protected AvecBaseTemporaire()
+        {
+            Directory.CreateDirectory(_rep);
+            Etat.BaseArcanh = new GestionBase(new FileInfo(_rep + "Arcanh.db"));
+            Etat.BaseArcanh.CreationBase();
+            Etat.Etablissement = new EtablissementBase { Id = 1, Finess = "123456789", RaisonSociale = "Clinique d'essai" };
+        }
+
+        public void Dispose()
+        {
+            Etat.BaseArcanh.FermetureBase();
+            Etat.BaseArcanh = null;
+            Etat.Etablissement = null;
+            Etat.ModifEnCours = false;
+            Directory.Delete(_rep, true);
         }
     }
 }
