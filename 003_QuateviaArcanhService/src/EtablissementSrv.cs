@@ -136,9 +136,6 @@ namespace Quatevia.Arcanh.Service
                 // or removed from the package, the result changes.
                 if (manifeste != ControlIntegrite.CalculVersion(listFicCalculManifest))
                 {
-                    if (System.Security.Principal.WindowsIdentity.GetCurrent().Name.ToUpper().StartsWith("QUATEVIA") && MessageEnc.MessageAsk("Fichier Identification modifié", " **  MESSAGE SPECIAL QUE SI POSTE QUATEVIA :\n\n Le fichier , voulez vous continuez pour vos test ?"))
-                    { }
-                    else
                     throw new ArcanhInfoException("Ce fichier n'est pas valide ou a été modifié car le controle de la signature a échoué.\n" + siliadeImportIdent, titreImportIdent + " - Signature incorrecte");
                 }
 
