@@ -89,9 +89,9 @@ namespace Quatevia.Arcanh.Service
             //info>préalablement on verifie que la base n'est pas une version de test
             string versionbase = _srvParam.ObtenirVersionLogiciel();
             Version versionb;
-            // If the stored string does not parse, versionb stays null, yet the later version
-            // comparisons still use it.
-            Version.TryParse(versionbase, out versionb);
+            // A stored string that does not parse counts as older than every version.
+            if (!Version.TryParse(versionbase, out versionb))
+                versionb = new Version();
 
             // This detects a base built by a test series: the stored version has the form
             // Annee.0.0.x and the running build is Annee.0.1.0 or later. For example, with Annee

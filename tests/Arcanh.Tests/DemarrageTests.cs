@@ -30,6 +30,16 @@ namespace Quatevia.Arcanh.Tests
             }
 
             /// <summary>
+            /// Mise à jour d'une base dont la version enregistrée ne se lit pas comme une version.
+            /// </summary>
+            public string VersionApresMiseAJour(string versionEnregistree)
+            {
+                new ParamSrv().EnregistrerVersionLogiciel(versionEnregistree);
+                Assert.True(new PatcheurRTCSrv().Patcher());
+                return new ParamSrv().ObtenirVersionLogiciel();
+            }
+
+            /// <summary>
             /// Textes des noeuds de l'arbre du menu, à toute profondeur.
             /// </summary>
             public List<string> NoeudsDuMenu()
@@ -120,6 +130,15 @@ namespace Quatevia.Arcanh.Tests
                 noeuds.Sort();
                 rubriques.Sort();
                 Assert.Equal(rubriques, noeuds);
+            });
+        }
+
+        [Fact]
+        public void MiseAJour_VersionEnregistreeIllisible_VersionDuLogicielEnregistree()
+        {
+            DansLeProgramme(delegate(Demarrage demarrage)
+            {
+                Assert.Equal(typeof(Program).Assembly.GetName().Version.ToString(), demarrage.VersionApresMiseAJour("inconnue"));
             });
         }
     }
