@@ -218,6 +218,10 @@ namespace Quatevia.Arcanh.Service
                     }
                     catch (IOException)
                     {
+                        if (isTransacTemporaire)
+                        {
+                            Etat.BaseArcanh.AnnulerTransaction();
+                        }
                         throw new ArcanhInfoException("Veuillez fermer le fichier avant de l'importer.\n Fichier : " + fichierSA.FullName, "Fichier en cours d'utilisation");
                     }
                     catch (Exception ex)
