@@ -408,8 +408,8 @@ namespace Quatevia.Arcanh.Service
                         #endregion
 
                         #region Controle sur l'unicité de la SAC
-                        // Uniqueness is checked only for lines with no earlier error, so rejected
-                        // lines never reserve a code.
+                        // Uniqueness is checked only for lines with no earlier error, and only a
+                        // line kept for the import reserves its code.
                         if (!bControle)
                         {
                             // A suffix that makes the code plus suffix equal to another official
@@ -430,13 +430,6 @@ namespace Quatevia.Arcanh.Service
                             {
                                 this.AjouterErreurDsControl(ref datasetRapport, "CC04", "Code SA déjà existante", ligne, true, numeroLigne);
                                 bControle = true;
-                            }
-                            else
-                            {
-                                // The code is reserved before the label and care-mode checks, so a
-                                // line that fails those checks still blocks a later line with the
-                                // same code.
-                                listeCodeSA.Add(tabParam[idxS_A] + tabParam[idxSuffixe]);
                             }
                         }
                         #endregion
@@ -469,6 +462,7 @@ namespace Quatevia.Arcanh.Service
                             //ci bControle = false cela signifit qu'aucune erreur n'est survenu sur la ligne courante
                             //On ajoute donc la ligne à un fichier qui sera utilisée pour l'import, en excluant les lignes en erreurs
                             sreaderTemp.WriteLine(ligne);
+                            listeCodeSA.Add(tabParam[idxS_A] + tabParam[idxSuffixe]);
                         }
                         #endregion
                     }
