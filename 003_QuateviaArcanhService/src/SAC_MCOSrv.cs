@@ -23,7 +23,7 @@ namespace Quatevia.Arcanh.Service
     {
         /// <summary>
         /// The import check compares this limit with the count of known codes before the line is
-        /// added, so the rejection starts only once more than 200 codes are already counted.
+        /// added, so a line is refused once 200 codes are already counted.
         /// </summary>
         public const int NB_MAX_SA = 200;
         /// <summary>
@@ -353,7 +353,7 @@ namespace Quatevia.Arcanh.Service
                     if (!bControle)
                     {
                         //CC19
-                        if (listeCodeSA.Count > NB_MAX_SA)
+                        if (listeCodeSA.Count >= NB_MAX_SA)
                         {
                             this.AjouterErreurDsControl(ref datasetRapport, "CG010",
                                 "Nombre maximal de sections d'hospitalisation MCO atteint (" + NB_MAX_SA + " max).",

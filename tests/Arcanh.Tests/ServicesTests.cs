@@ -187,6 +187,18 @@ namespace Quatevia.Arcanh.Tests
         }
 
         [Fact]
+        public void SAC_MCO_SectionAuDelaDuMaximumRefusee()
+        {
+            StringBuilder lignes = new StringBuilder();
+            for (int i = 0; i <= SAC_MCOSrv.NB_MAX_SA; i++)
+            {
+                lignes.Append("9301;" + (100 + i) + ";Médecine " + i + ";01\n");
+            }
+            dsControle ds = new SAC_MCOSrv().ImporterSAC(Fichier(lignes.ToString()), true, false);
+            Assert.Equal((SAC_MCOSrv.NB_MAX_SA + 1) + ":CG010", Controles(ds));
+        }
+
+        [Fact]
         public void TypagesLGGetLM_LectureEnregistrementMiseAJour()
         {
             LGG_TypageSrv lggSrv = new LGG_TypageSrv();
