@@ -167,7 +167,7 @@ namespace Quatevia.Arcanh.Service
                         if (!ligneAvecErreur)
                         {
                             //test nombre S.A maximum
-                            if (listSA.Count > NB_MAX_SA)
+                            if (listSA.Count >= NB_MAX_SA)
                             {
 
                                 this.AjouterErreurDsControl(ref datasetRapport, "CG010", "Nombre maximal de sections d'hopistalisation PSY atteint (" + NB_MAX_SA + " max).", fichier, true, numeroLigne);

@@ -139,7 +139,7 @@ namespace Quatevia.Arcanh.Service
                         string[] lstChamp = ControlerSrv.TransformationParametre(ref stringLu);
                         if (!isErreur)
                         {
-                            if (lstSAs.Count > this.NB_MAX_SA)
+                            if (lstSAs.Count >= this.NB_MAX_SA)
                             {
                                 AjouterErreurDsControl(ref datasetRapport, "CG010", "Nombre maximal de sections d'hopistalisation SSR atteint (" + this.NB_MAX_SA + " max).", stringLu, true, lignecourante);
                                 isErreur = true;

@@ -124,7 +124,7 @@ namespace Quatevia.Arcanh.Service
                         {
                             // The count includes stored sections and lines accepted earlier in
                             // this file, so the limit applies across both.
-                            if (lstSAs.Count > this.NB_MAX_SA)
+                            if (lstSAs.Count >= this.NB_MAX_SA)
                             {
                                 AjouterErreurDsControl(ref datasetRapport, "CG010", "Nombre maximal de sections d'hopistalisation PSY atteint (" + this.NB_MAX_SA + " max).", stringLu, true, lignecourante);
                                 isErreur = true;

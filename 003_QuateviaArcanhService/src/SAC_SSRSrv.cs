@@ -137,7 +137,7 @@ namespace Quatevia.Arcanh.Service
                         {
 
                             //CC19
-                            if (listeCodeSA.Count > 40)
+                            if (listeCodeSA.Count >= 40)
                             {
                                 this.AjouterErreurDsControl(ref datasetRapport, "CG010",
                                     "Nombre maximal de sections d'hospitalisation SSR est atteint (40 max).",

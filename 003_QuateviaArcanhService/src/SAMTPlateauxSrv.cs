@@ -75,16 +75,14 @@ public class SAMTPlateauxSrv : SA_Std_Srv
 
         foreach (object obj in listeSA)
         {
-            // A root counts toward the balneotherapy cap only when it equals this literal exactly;
-            // every other entry, including an empty one, counts toward the other cap.
-            if ((string)obj == "9327176")
+            // An entry counts toward the balneotherapy cap when it starts with this root, as the code
+            // being added does; every other entry, including an empty one, counts toward the other cap.
+            if (((string)obj).StartsWith("9327176"))
                 nbBalneo++;
             else
                 nbHorsBalneo++;
         }
 
-        // The code being added is classed with a prefix test rather than the exact match used for
-        // the existing entries.
         bool balneo = codeSA_Ajout.StartsWith("9327176");
 
         // The check runs before the code is added, so ">=" allows exactly NB_MAX_BALNEO, which is
@@ -197,7 +195,7 @@ public class SAMTPlateauxSrv : SA_Std_Srv
                         {
 
                         //CG010 : Nombre maximal de SA dans le fichier atteint
-                            if (listeSAStd.Count > base.NB_MAX_SA)
+                            if (listeSAStd.Count >= base.NB_MAX_SA)
                             {
                                 base.AjouterErreurDsControl(ref datasetRapport, "CG010", "Nombre maximal de SAMT Plateaux atteint (" + base.NB_MAX_SA + " max.)", ligne, true, nLigneFichier);
                                 ligneEnErreur = true;
@@ -262,10 +260,6 @@ public class SAMTPlateauxSrv : SA_Std_Srv
                                     }
 
                                 }
-                                else
-                                {
-                                    listeSAStd.Add(data[posCode]);
-                                }
 
 
 
@@ -288,8 +282,11 @@ public class SAMTPlateauxSrv : SA_Std_Srv
                             if (!ligneEnErreur)
                             {
                                 // The working file always uses the three-field layout
-                                // "code;;label", whatever the input layout.
+                                // "code;;label", whatever the input layout. Only an accepted
+                                // code enters the list, so a rejected line neither counts nor
+                                // blocks a later line of the same code.
                                 sw.WriteLine(data[posCode] + ";;" + data[posLibelle]);
+                                listeSAStd.Add(data[posCode]);
                             }
 
                         }

@@ -186,6 +186,42 @@ namespace Quatevia.Arcanh.Tests
             Assert.Equal("2:CC04 3:CC03", Controles(ds));
         }
 
+        /// <summary>
+        /// Lignes du fichier faites du format pour i = 1 à nombre.
+        /// </summary>
+        static string Lignes(string format, int nombre)
+        {
+            StringBuilder lignes = new StringBuilder();
+            for (int i = 1; i <= nombre; i++)
+            {
+                lignes.AppendFormat(format, i).Append('\n');
+            }
+            return lignes.ToString();
+        }
+
+        /// <summary>
+        /// Le nombre maximal de sections annoncé est atteint, la section de trop refusée : SAC SSR 40,
+        /// plateaux PSY 50, activités spécifiques SSR 100, plateaux SSR 80 hors balnéothérapie et 10 de
+        /// balnéothérapie (codes de la racine 9327176, ajoutés ici à la liste officielle).
+        /// </summary>
+        [Fact]
+        public void NombreMaximalDeSections_AtteintPuisSectionDeTropRefusee()
+        {
+            Assert.Equal("41:CG010", Controles(new SAC_SSRSrv().ImporterSA(Fichier(Lignes("93511;{0:00};SSR", 41)), true, false)));
+            Assert.Equal("51:CG010", Controles(new Plateau_PSYSrv().ImporterSA(Fichier(Lignes("93741;{0};ECT", 51)), true, false)));
+            Assert.Equal("101:CG010", Controles(new ActSpe_SSRSrv().ImporterSA(Fichier(Lignes("936611;{0:00};Atelier", 99) + Lignes("936612;{0:00};Parcours", 2)), true, false)));
+
+            new SAMTPlateauxSrv().ObtenirLibellesOfficiel();
+            for (int i = 1; i <= 80; i++)
+            {
+                Etat.BaseArcanh.ExecuterRequete("INSERT INTO liste_SAMTPlateaux (Code) VALUES ('9328" + i.ToString("000") + "'), ('9327176" + i.ToString("00") + "')");
+            }
+            SAMTPlateauxSrv plateaux = new SAMTPlateauxSrv();
+            Assert.Equal("", Controles(plateaux.ImporterSA(Fichier(Lignes("9328{0:000};Plateau", 80)), true, false)));
+            Assert.Equal(80, plateaux.ObtenirLesSAStd().Count);
+            Assert.Equal("11:CG011", Controles(plateaux.ImporterSA(Fichier(Lignes("9327176{0:00};Balnéo", 11)), true, false)));
+        }
+
         [Fact]
         public void TypagesLGGetLM_LectureEnregistrementMiseAJour()
         {
