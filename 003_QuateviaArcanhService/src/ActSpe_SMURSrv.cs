@@ -218,17 +218,13 @@ namespace Quatevia.Arcanh.Service
                             //Contrôle Clé primaire totale
                             if (!ligneAvecErreur)
                             {
-                                // The key is the code concatenated with the suffix. Only lines
-                                // without an earlier error reach this point, so rejected lines
-                                // never enter the list or count toward the maximum.
+                                // The key is the code concatenated with the suffix. Only
+                                // accepted lines enter the list (below), so rejected lines never
+                                // block a later one or count toward the maximum.
                                 if (listSA.Contains(tabChamps[indiceColSuffixAnnee] + tabChamps[indiceColSuffix]))
                                 {
                                     AjouterErreurDsControl(ref datasetRapport, "CC03", "Code SA déjà existante", fichier, true, numeroLigne);
                                     ligneAvecErreur = true;
-                                }
-                                else
-                                {
-                                    listSA.Add(tabChamps[indiceColSuffixAnnee] + tabChamps[indiceColSuffix]);
                                 }
                             }
 
@@ -248,6 +244,7 @@ namespace Quatevia.Arcanh.Service
 
                                 //on garde ce fichier comme copie de travail
                                 sw.WriteLine(ligneModifiee);
+                                listSA.Add(tabChamps[indiceColSuffixAnnee] + tabChamps[indiceColSuffix]);
 
                             }
                         }

@@ -214,10 +214,6 @@ namespace Quatevia.Arcanh.Service
                                     AjouterErreurDsControl(ref datasetRapport, "CC04", "Code SA déjà existant", stringLu, true, lignecourante);
                                     isErreur = true;
                                 }
-                                else
-                                {
-                                    lstSAs.Add(lstChamp[idchampCode] + lstChamp[idchampSuffixeSA]);
-                                }
 
                             }
 
@@ -235,6 +231,7 @@ namespace Quatevia.Arcanh.Service
                                 // The line is rebuilt from the fields rather than copied, so a
                                 // suffix cleared above is left out of the work file.
                                 writer.WriteLine(lstChamp[idchampCode] + ";" + lstChamp[idchampSuffixeSA] + ";" + lstChamp[idchampLibSA]);
+                                lstSAs.Add(lstChamp[idchampCode] + lstChamp[idchampSuffixeSA]);
                             }
                         }
                         isAuMoinsUneErreur = (isAuMoinsUneErreur | isErreur);

@@ -183,16 +183,13 @@ namespace Quatevia.Arcanh.Service
                             if (!isErreur)
                             {
                                 // Code plus suffix must be unique, e.g. "A1" with suffix "2" gives
-                                // key "A12"; only lines with no earlier error are checked and
-                                // recorded, so rejected lines never block a later one.
+                                // key "A12"; only lines with no earlier error are checked, and only
+                                // accepted lines are recorded, so rejected lines never block a
+                                // later one.
                                 if ((lstSAs.Contains((lstChamp[idchampCode] + lstChamp[idchampSuffixeSA]))))
                                 {
                                     AjouterErreurDsControl(ref datasetRapport, "CC03", "Code SA déjà existante", stringLu, true, lignecourante);
                                     isErreur = true;
-                                }
-                                else
-                                {
-                                    lstSAs.Add(lstChamp[idchampCode] + lstChamp[idchampSuffixeSA]);
                                 }
 
                             }
@@ -210,6 +207,7 @@ namespace Quatevia.Arcanh.Service
                                 // The line is copied as read, so the work file keeps the source
                                 // format of each accepted line.
                                 writer.WriteLine(stringLu);
+                                lstSAs.Add(lstChamp[idchampCode] + lstChamp[idchampSuffixeSA]);
                             }
                         }
                         // Any rejected line marks the whole import as failed.

@@ -204,10 +204,6 @@ namespace Quatevia.Arcanh.Service
                                     this.AjouterErreurDsControl(ref datasetRapport, "CC04", "Code SA déjà existante", ligne, true, numeroLigne);
                                     bControle = true;
                                 }
-                                else
-                                {
-                                    listeCodeSA.Add(tabParam[idxS_A] + tabParam[idxSuffixe]);
-                                }
                             }
                             #endregion                         
 
@@ -223,6 +219,7 @@ namespace Quatevia.Arcanh.Service
                             if (!bControle)
                             {
                                 sreaderTemp.WriteLine(ligne);
+                                listeCodeSA.Add(tabParam[idxS_A] + tabParam[idxSuffixe]);
                             }
                             #endregion
                         }

@@ -363,16 +363,12 @@ namespace Quatevia.Arcanh.Service
 
                                 // Duplicates are keyed on root plus suffix concatenated. Without
                                 // overwrite the existing codes are preloaded, so a line clashing
-                                // with stored data is rejected too. Only the first occurrence is
-                                // added; later ones raise CC04.
+                                // with stored data is rejected too. Only accepted lines are added
+                                // (below); a later one of the same key raises CC04.
                                 if (listeSARead.Contains(sEvenement[idxSA] + sEvenement[idxSuffixe]))
                                 {
                                     AjouterErreurDsControl(ref datasetRapport, "CC04", "Code SA déjà existant", ligne, true, numeroLigneCourante);
                                     erreurEnCours = true;
-                                }
-                                else
-                                {
-                                    listeSARead.Add(sEvenement[idxSA] + sEvenement[idxSuffixe]);
                                 }
 
                                 SAMT samt = new SAMT() { RacineSA = sEvenement[idxSA] };
@@ -451,8 +447,7 @@ namespace Quatevia.Arcanh.Service
                             }
 
                             // The label check runs after the quota logic, so a line without a
-                            // label may already have taken a quota slot and an entry in the
-                            // duplicate list.
+                            // label may already have taken a quota slot.
                             if (!controlChampNonNull(sEvenement[idxLibelle]))
                             {
                                 AjouterErreurDsControl(ref datasetRapport, "CC07", "Libellé SA obligatoire", ligne, true, numeroLigneCourante);
@@ -462,6 +457,7 @@ namespace Quatevia.Arcanh.Service
                             // insertion dans base
                             if (!erreurEnCours)
                             {
+                                listeSARead.Add(sEvenement[idxSA] + sEvenement[idxSuffixe]);
                                 if (Etat.Etablissement.TypeLogiciel == Etat.EnumTypeLogicel.PSYCHIATRIE)
                                 {
                                     // For psychiatry the nature field from the file is mapped

@@ -171,8 +171,8 @@ namespace Quatevia.Arcanh.Tests
             Assert.Equal(10, ds.NombreErreurBloquante);
             Assert.Empty(new SAC_MCOSrv().ObtenirLesSAC());
 
-            ds = new SAMT_Srv().ImporterSAMT(Fichier("9324;;Labo;1;4\n9324;;;1;1\n9324;;Labo;1;1\n"), true, false);
-            Assert.Equal("1:CC10 2:CC07 3:CC04", Controles(ds));
+            ds = new SAMT_Srv().ImporterSAMT(Fichier("9324;;Labo;1;4\n9324;;;1;1\n9324;;Labo;1;1\n9324;;Labo;1;1\n"), true, false);
+            Assert.Equal("1:CC10 2:CC07 4:CC04", Controles(ds));
 
             ds = new ActSpe_SSRSrv().ImporterSA(Fichier("SSR01;05;Équipe mobile\n936611;00;Atelier\n"), true, false);
             Assert.Equal("1:CC03bis 2:CC03", Controles(ds));
@@ -220,6 +220,22 @@ namespace Quatevia.Arcanh.Tests
             Assert.Equal("", Controles(plateaux.ImporterSA(Fichier(Lignes("9328{0:000};Plateau", 80)), true, false)));
             Assert.Equal(80, plateaux.ObtenirLesSAStd().Count);
             Assert.Equal("11:CG011", Controles(plateaux.ImporterSA(Fichier(Lignes("9327176{0:00};Balnéo", 11)), true, false)));
+        }
+
+        /// <summary>
+        /// Une ligne refusée (libellé manquant) ne réserve pas son code : la ligne valide du même code
+        /// qui la suit n'est pas refusée comme doublon et, en import N-1, elle est importée.
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(Plateau_PSYSrv), "93741;1;")]
+        [InlineData(typeof(SAC_SSRSrv), "93511;01;")]
+        [InlineData(typeof(ActSpe_SSRSrv), "936611;01;")]
+        [InlineData(typeof(ActSpe_SMURSrv), "Q0201;;")]
+        public void LigneRefusee_LaLigneValideDuMemeCodeImportee(Type typeSrv, string ligneSansLibelle)
+        {
+            SA_Std_Srv srv = (SA_Std_Srv)Activator.CreateInstance(typeSrv);
+            Assert.Equal("1:CC05", Controles(srv.ImporterSA(Fichier(ligneSansLibelle + "\n" + ligneSansLibelle + "Libellé\n"), true, true)));
+            Assert.Single(srv.ObtenirLesSAStd());
         }
 
         [Fact]
