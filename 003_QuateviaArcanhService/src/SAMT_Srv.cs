@@ -335,6 +335,13 @@ namespace Quatevia.Arcanh.Service
                                 AjouterErreurDsControl(ref datasetRapport, "CC03", suffixe, ligne, true, numeroLigneCourante);
                                 erreurEnCours = true;
                             }
+                            // For psychiatry the nature field must be a key of
+                            // NatureUOPourImport, through which it is written below.
+                            if (Etat.Etablissement.TypeLogiciel == Etat.EnumTypeLogicel.PSYCHIATRIE && !SAMT.NatureUOPourImport.ContainsKey(sEvenement[idxNatureUO]))
+                            {
+                                AjouterErreurDsControl(ref datasetRapport, "CC08", "Nature d'UO de la SAMT invalide : valeur possible de 1 à 9", ligne, true, numeroLigneCourante);
+                                erreurEnCours = true;
+                            }
                             // Type and mode are compared as exact strings; " 1" or "01" are
                             // rejected.
                             if (sEvenement[idxTypeSamt] != "0" && sEvenement[idxTypeSamt] != "1" && sEvenement[idxTypeSamt] != "2")
@@ -461,8 +468,7 @@ namespace Quatevia.Arcanh.Service
                                 if (Etat.Etablissement.TypeLogiciel == Etat.EnumTypeLogicel.PSYCHIATRIE)
                                 {
                                     // For psychiatry the nature field from the file is mapped
-                                    // through NatureUOPourImport. A key absent from that
-                                    // dictionary throws and aborts the whole control pass.
+                                    // through NatureUOPourImport (its key checked above).
                                     streamWriter.WriteLine(sEvenement[idxSA] +
                                     ";" + sEvenement[idxSuffixe] +
                                     ";" + sEvenement[idxLibelle] +

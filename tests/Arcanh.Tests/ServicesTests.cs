@@ -238,6 +238,19 @@ namespace Quatevia.Arcanh.Tests
             Assert.Single(srv.ObtenirLesSAStd());
         }
 
+        /// <summary>
+        /// SAMT d'un établissement de psychiatrie (nature d'UO en 4e champ) : une nature inconnue est
+        /// l'erreur de sa ligne, les autres lignes sont contrôlées et, en import N-1, importées.
+        /// </summary>
+        [Fact]
+        public void SAMT_Psychiatrie_NatureInconnueErreurDeLaLigne()
+        {
+            Etat.Etablissement.TypeLogiciel = Etat.EnumTypeLogicel.PSYCHIATRIE;
+            SAMT_Srv srv = new SAMT_Srv();
+            Assert.Equal("1:CC08", Controles(srv.ImporterSAMT(Fichier("9322;;Bloc;0;1;1\n9324;;Labo;7;1;1\n"), true, true)));
+            Assert.Equal("Minute", srv.ObtenirLesSAMT()[0].NatureUO);
+        }
+
         [Fact]
         public void TypagesLGGetLM_LectureEnregistrementMiseAJour()
         {
