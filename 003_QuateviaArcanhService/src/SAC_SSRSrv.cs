@@ -137,7 +137,7 @@ namespace Quatevia.Arcanh.Service
                         {
 
                             //CC19
-                            if (listeCodeSA.Count > 40)
+                            if (listeCodeSA.Count >= 40)
                             {
                                 this.AjouterErreurDsControl(ref datasetRapport, "CG010",
                                     "Nombre maximal de sections d'hospitalisation SSR est atteint (40 max).",
@@ -204,10 +204,6 @@ namespace Quatevia.Arcanh.Service
                                     this.AjouterErreurDsControl(ref datasetRapport, "CC04", "Code SA déjà existante", ligne, true, numeroLigne);
                                     bControle = true;
                                 }
-                                else
-                                {
-                                    listeCodeSA.Add(tabParam[idxS_A] + tabParam[idxSuffixe]);
-                                }
                             }
                             #endregion                         
 
@@ -223,6 +219,7 @@ namespace Quatevia.Arcanh.Service
                             if (!bControle)
                             {
                                 sreaderTemp.WriteLine(ligne);
+                                listeCodeSA.Add(tabParam[idxS_A] + tabParam[idxSuffixe]);
                             }
                             #endregion
                         }

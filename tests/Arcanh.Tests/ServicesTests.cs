@@ -171,8 +171,8 @@ namespace Quatevia.Arcanh.Tests
             Assert.Equal(10, ds.NombreErreurBloquante);
             Assert.Empty(new SAC_MCOSrv().ObtenirLesSAC());
 
-            ds = new SAMT_Srv().ImporterSAMT(Fichier("9324;;Labo;1;4\n9324;;;1;1\n9324;;Labo;1;1\n"), true, false);
-            Assert.Equal("1:CC10 2:CC07 3:CC04", Controles(ds));
+            ds = new SAMT_Srv().ImporterSAMT(Fichier("9324;;Labo;1;4\n9324;;;1;1\n9324;;Labo;1;1\n9324;;Labo;1;1\n"), true, false);
+            Assert.Equal("1:CC10 2:CC07 4:CC04", Controles(ds));
 
             ds = new ActSpe_SSRSrv().ImporterSA(Fichier("SSR01;05;Équipe mobile\n936611;00;Atelier\n"), true, false);
             Assert.Equal("1:CC03bis 2:CC03", Controles(ds));
@@ -184,6 +184,71 @@ namespace Quatevia.Arcanh.Tests
 
             ds = new SAC_PSYSrv().ImporterSA(Fichier("93711;;Adultes\n93711;;Adultes bis\n93711;123;Suffixe\n"), true, false);
             Assert.Equal("2:CC04 3:CC03", Controles(ds));
+        }
+
+        /// <summary>
+        /// Lignes du fichier faites du format pour i = 1 à nombre.
+        /// </summary>
+        static string Lignes(string format, int nombre)
+        {
+            StringBuilder lignes = new StringBuilder();
+            for (int i = 1; i <= nombre; i++)
+            {
+                lignes.AppendFormat(format, i).Append('\n');
+            }
+            return lignes.ToString();
+        }
+
+        /// <summary>
+        /// Le nombre maximal de sections annoncé est atteint, la section de trop refusée : SAC SSR 40,
+        /// plateaux PSY 50, activités spécifiques SSR 100, plateaux SSR 80 hors balnéothérapie et 10 de
+        /// balnéothérapie (codes de la racine 9327176, ajoutés ici à la liste officielle).
+        /// </summary>
+        [Fact]
+        public void NombreMaximalDeSections_AtteintPuisSectionDeTropRefusee()
+        {
+            Assert.Equal("41:CG010", Controles(new SAC_SSRSrv().ImporterSA(Fichier(Lignes("93511;{0:00};SSR", 41)), true, false)));
+            Assert.Equal("51:CG010", Controles(new Plateau_PSYSrv().ImporterSA(Fichier(Lignes("93741;{0};ECT", 51)), true, false)));
+            Assert.Equal("101:CG010", Controles(new ActSpe_SSRSrv().ImporterSA(Fichier(Lignes("936611;{0:00};Atelier", 99) + Lignes("936612;{0:00};Parcours", 2)), true, false)));
+
+            new SAMTPlateauxSrv().ObtenirLibellesOfficiel();
+            for (int i = 1; i <= 80; i++)
+            {
+                Etat.BaseArcanh.ExecuterRequete("INSERT INTO liste_SAMTPlateaux (Code) VALUES ('9328" + i.ToString("000") + "'), ('9327176" + i.ToString("00") + "')");
+            }
+            SAMTPlateauxSrv plateaux = new SAMTPlateauxSrv();
+            Assert.Equal("", Controles(plateaux.ImporterSA(Fichier(Lignes("9328{0:000};Plateau", 80)), true, false)));
+            Assert.Equal(80, plateaux.ObtenirLesSAStd().Count);
+            Assert.Equal("11:CG011", Controles(plateaux.ImporterSA(Fichier(Lignes("9327176{0:00};Balnéo", 11)), true, false)));
+        }
+
+        /// <summary>
+        /// Une ligne refusée (libellé manquant) ne réserve pas son code : la ligne valide du même code
+        /// qui la suit n'est pas refusée comme doublon et, en import N-1, elle est importée.
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(Plateau_PSYSrv), "93741;1;")]
+        [InlineData(typeof(SAC_SSRSrv), "93511;01;")]
+        [InlineData(typeof(ActSpe_SSRSrv), "936611;01;")]
+        [InlineData(typeof(ActSpe_SMURSrv), "Q0201;;")]
+        public void LigneRefusee_LaLigneValideDuMemeCodeImportee(Type typeSrv, string ligneSansLibelle)
+        {
+            SA_Std_Srv srv = (SA_Std_Srv)Activator.CreateInstance(typeSrv);
+            Assert.Equal("1:CC05", Controles(srv.ImporterSA(Fichier(ligneSansLibelle + "\n" + ligneSansLibelle + "Libellé\n"), true, true)));
+            Assert.Single(srv.ObtenirLesSAStd());
+        }
+
+        /// <summary>
+        /// SAMT d'un établissement de psychiatrie (nature d'UO en 4e champ) : une nature inconnue est
+        /// l'erreur de sa ligne, les autres lignes sont contrôlées et, en import N-1, importées.
+        /// </summary>
+        [Fact]
+        public void SAMT_Psychiatrie_NatureInconnueErreurDeLaLigne()
+        {
+            Etat.Etablissement.TypeLogiciel = Etat.EnumTypeLogicel.PSYCHIATRIE;
+            SAMT_Srv srv = new SAMT_Srv();
+            Assert.Equal("1:CC08", Controles(srv.ImporterSAMT(Fichier("9322;;Bloc;0;1;1\n9324;;Labo;7;1;1\n"), true, true)));
+            Assert.Equal("Minute", srv.ObtenirLesSAMT()[0].NatureUO);
         }
 
         [Fact]
