@@ -2032,8 +2032,8 @@ namespace Quatevia.Arcanh.Service
                                     double montantC = 0;
                                     double montantD = 0;
 
-                                    double.TryParse(colonne[10].Trim().Replace(",","."), out montantC);
-                                    double.TryParse(colonne[11].Trim().Replace(",","."), out montantD);
+                                    double.TryParse(colonne[10].Trim().Replace(",","."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out montantC);
+                                    double.TryParse(colonne[11].Trim().Replace(",","."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out montantD);
                                     file.WriteLine(colonne[0].Trim() + ";montant;" + (montantD + montantC).ToString());
                                 }
                             }

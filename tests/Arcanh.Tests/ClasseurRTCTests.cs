@@ -179,6 +179,13 @@ namespace Quatevia.Arcanh.Tests
             dsControle ds = Importer(srv, "DGFIP", Fichier("Compte;;;;;;;;;;Débit;Crédit\n601;;;;;;;;;;100;0\n6999;;;;;;;;;;1;1\n706;;;;;;;;;;0;300\n"));
             Assert.Equal("2:C110", Controles(ds));
             Assert.Equal(new object[] { 100.0, 300.0 }, new[] { Cellule(srv, "CRP", "601", "MONTANT").Value, Cellule(srv, "CRP", "706", "MONTANT").Value });
+
+            // montants décimaux du .csv, le programme en culture française
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+            try { Importer(srv, "DGFIP", Fichier("601;;;;;;;;;;100,5;0\n")); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            Assert.Equal(100.5, Cellule(srv, "CRP", "601", "MONTANT").Value);
         }
 
         [Fact]
