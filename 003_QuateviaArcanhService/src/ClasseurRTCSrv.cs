@@ -296,8 +296,8 @@ namespace Quatevia.Arcanh.Service
                 LM_TypageSrv lm_typageSrv = new LM_TypageSrv();
                 _lm_Typage = lm_typageSrv.ObtenirLM_Typage(Etat.Etablissement.Id);
 
-                //code SA est spécifique RTC
-                _listeBudget.Add(new SABase(C_SA_CRPA_HGHT,"","")); 
+                //code SA est spécifique RTC, ajouté une seule fois quand InitVariables est rappelé
+                if (!_listeBudget.Exists(o => o.CodeSASaisi == C_SA_CRPA_HGHT)) { _listeBudget.Add(new SABase(C_SA_CRPA_HGHT,"","")); }
             }
             catch (Exception ex)
             {
