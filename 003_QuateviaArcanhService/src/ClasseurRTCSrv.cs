@@ -1568,8 +1568,9 @@ namespace Quatevia.Arcanh.Service
             finally
             {
                 // _classeurTIC is assigned inside the try. If opening the file throws, it is still
-                // null (or holds the previous file) when this finally runs.
-                if (_classeurTIC.WorkbookSet.HasLock) { _classeurTIC.WorkbookSet.ReleaseLock(); }
+                // null (or holds the previous file) when this finally runs, and the opening error
+                // is the one thrown.
+                if (_classeurTIC != null && _classeurTIC.WorkbookSet.HasLock) { _classeurTIC.WorkbookSet.ReleaseLock(); }
                 if (_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
             }
         }
