@@ -197,9 +197,11 @@ namespace Quatevia.Arcanh.Service
 
         public void InitVariables()
         {
+            bool getLock = false;
+
             try
             {
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
 
                 ProtegeTout(_workbook, false);
 
@@ -302,6 +304,10 @@ namespace Quatevia.Arcanh.Service
             catch (Exception ex)
             {
                 throw new ArcanhException(ex, "InitVariables");
+            }
+            finally
+            {
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
             }
         }
 
@@ -489,10 +495,11 @@ namespace Quatevia.Arcanh.Service
         /// <returns>Retourne True si l'adresse e-mail est valide, sinon retourne False</returns>
         public bool ControlerAdresseEmail()
         {
-            
+            bool getLock = false;
+
             try
             {
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
                 IWorksheet sheetIdent = (IWorksheet)_workbook.Sheets[F_IDENT];
                 bool res = false;
 
@@ -505,6 +512,10 @@ namespace Quatevia.Arcanh.Service
             }
             //On catche les erreurs non-gérées
             catch (Exception ex) { throw new ArcanhException(ex, "ControlerAdresseEmail"); }
+            finally
+            {
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
+            }
         }
 
         #endregion
@@ -1313,9 +1324,11 @@ namespace Quatevia.Arcanh.Service
 
         public void GererMasquageLigneAvantExport()
         {
+            bool getLock = false;
+
             try
             {
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
                 foreach (IWorksheet ws in _workbook.Sheets)
                 {
                     if (FeuillesARC.ContainsKey(ws.Name))
@@ -1336,6 +1349,10 @@ namespace Quatevia.Arcanh.Service
             }
             //On catche les erreurs non-gérées
             catch (Exception ex) { throw new ArcanhException(ex, "GererMasquageLigneAvantExport"); }
+            finally
+            {
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
+            }
         }
 
         protected void GererMasquageLigneOptionParCompte(FeuilleARC feuilleARC)
@@ -2063,6 +2080,8 @@ namespace Quatevia.Arcanh.Service
         
         public override void ExporterDonneesSaisies(string repExport)
         {
+            bool getLock = false;
+
             try
             {
                 // _etab is a static field shared across instances and can be null before any
@@ -2071,7 +2090,7 @@ namespace Quatevia.Arcanh.Service
                 // With no workbook loaded, a full workbook is generated first, which also runs
                 // InitVariables and imports the existing flat files.
                 if (_workbook == null) { _workbook = this.GenererClasseur(null); }
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
 
                 if (!System.IO.Directory.Exists(repExport)) { System.IO.Directory.CreateDirectory(repExport); }
 
@@ -2100,7 +2119,7 @@ namespace Quatevia.Arcanh.Service
             catch (Exception ex) { throw new ArcanhException(ex, "ExporterDonneesSaisies"); }
             finally
             {
-                if (_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
             }
         }
 

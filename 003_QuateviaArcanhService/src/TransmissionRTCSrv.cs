@@ -106,7 +106,7 @@ namespace Quatevia.Arcanh.Service
                 else
                 {
                     if (_progression != null) _progression(_nbEtapes, ++_compteurEtapes, "Génération des fichiers pour la transmission");
-                    // The lock must be held before the workbook is read below.
+                    // The lock must be held before the workbook is read below; finally releases it.
                     _workBook.WorkbookSet.GetLock();
 
                     _classeurSrv.InitVariables();
@@ -186,6 +186,7 @@ namespace Quatevia.Arcanh.Service
             {
                 if (_workBook != null)
                 {
+                    if (_workBook.WorkbookSet.HasLock) { _workBook.WorkbookSet.ReleaseLock(); }
                     _workBook.Close();
                 }
             }
@@ -430,13 +431,13 @@ namespace Quatevia.Arcanh.Service
         protected bool FichierSortieFeuilleRTC(FeuilleARC feuilleARC, string nomFichierExport, int ligneCodeSA, int colCodeSortie, int? indexUneSeuleColonne, int? ligneDebut, int? ligneFin)
         {
             StreamWriter journaliserClasseur = null;
+            bool getLock = false;
 
             try
             {
                 // The WorkbookSet lock is taken here if the caller does not hold it, and the
-                // finally block always releases it. After each sheet the caller's lock is
-                // therefore gone.
-                if (!feuilleARC.Sheet.Workbook.WorkbookSet.HasLock) feuilleARC.Sheet.Workbook.WorkbookSet.GetLock();
+                // finally block releases it only then, so a caller that holds it keeps it.
+                if (!feuilleARC.Sheet.Workbook.WorkbookSet.HasLock) { feuilleARC.Sheet.Workbook.WorkbookSet.GetLock(); getLock = true; }
                 journaliserClasseur = new StreamWriter(nomFichierExport, false, System.Text.Encoding.Default);
                 IWorksheet feuille = feuilleARC.Sheet;
 
@@ -570,7 +571,7 @@ namespace Quatevia.Arcanh.Service
                     journaliserClasseur.Close();
                 }
                 
-                if (feuilleARC.Sheet.Workbook.WorkbookSet.HasLock) feuilleARC.Sheet.Workbook.WorkbookSet.ReleaseLock();
+                if (getLock == true && feuilleARC.Sheet.Workbook.WorkbookSet.HasLock) feuilleARC.Sheet.Workbook.WorkbookSet.ReleaseLock();
             }
         }
     }
