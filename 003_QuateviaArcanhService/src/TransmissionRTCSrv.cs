@@ -380,14 +380,14 @@ namespace Quatevia.Arcanh.Service
                             for (int i = 1; i <= feuilleARC.LignesCodeSortieRTC.Keys.Count; i++)
                             {
                                 ligneFin = 0;
-                                // The first block runs from the table start up to the second code
-                                // row itself. For example, with TabLigneDeb 5 and LIG_SORTIE_2 at
-                                // 40, block 1 covers rows 5 to 40. If there is only one key,
-                                // LIG_SORTIE_2 is absent and the lookup throws.
+                                // The first block runs from the table start up to the row before
+                                // the second code row. For example, with TabLigneDeb 5 and
+                                // LIG_SORTIE_2 at 40, block 1 covers rows 5 to 39. If there is only
+                                // one key, LIG_SORTIE_2 is absent and the lookup throws.
                                 if (i == 1)
                                 {
                                     ligneDebut = feuilleARC.TabLigneDeb;
-                                    ligneFin = feuilleARC.LignesCodeSortieRTC["LIG_SORTIE_" + (i+1)];
+                                    ligneFin = feuilleARC.LignesCodeSortieRTC["LIG_SORTIE_" + (i+1)] - 1;
                                 }
                                 else if (i == feuilleARC.LignesCodeSortieRTC.Keys.Count)
                                 {
