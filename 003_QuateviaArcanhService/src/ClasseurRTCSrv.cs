@@ -197,9 +197,11 @@ namespace Quatevia.Arcanh.Service
 
         public void InitVariables()
         {
+            bool getLock = false;
+
             try
             {
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
 
                 ProtegeTout(_workbook, false);
 
@@ -296,12 +298,16 @@ namespace Quatevia.Arcanh.Service
                 LM_TypageSrv lm_typageSrv = new LM_TypageSrv();
                 _lm_Typage = lm_typageSrv.ObtenirLM_Typage(Etat.Etablissement.Id);
 
-                //code SA est spécifique RTC
-                _listeBudget.Add(new SABase(C_SA_CRPA_HGHT,"","")); 
+                //code SA est spécifique RTC, ajouté une seule fois quand InitVariables est rappelé
+                if (!_listeBudget.Exists(o => o.CodeSASaisi == C_SA_CRPA_HGHT)) { _listeBudget.Add(new SABase(C_SA_CRPA_HGHT,"","")); }
             }
             catch (Exception ex)
             {
                 throw new ArcanhException(ex, "InitVariables");
+            }
+            finally
+            {
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
             }
         }
 
@@ -489,10 +495,11 @@ namespace Quatevia.Arcanh.Service
         /// <returns>Retourne True si l'adresse e-mail est valide, sinon retourne False</returns>
         public bool ControlerAdresseEmail()
         {
-            
+            bool getLock = false;
+
             try
             {
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
                 IWorksheet sheetIdent = (IWorksheet)_workbook.Sheets[F_IDENT];
                 bool res = false;
 
@@ -505,6 +512,10 @@ namespace Quatevia.Arcanh.Service
             }
             //On catche les erreurs non-gérées
             catch (Exception ex) { throw new ArcanhException(ex, "ControlerAdresseEmail"); }
+            finally
+            {
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
+            }
         }
 
         #endregion
@@ -1313,9 +1324,11 @@ namespace Quatevia.Arcanh.Service
 
         public void GererMasquageLigneAvantExport()
         {
+            bool getLock = false;
+
             try
             {
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
                 foreach (IWorksheet ws in _workbook.Sheets)
                 {
                     if (FeuillesARC.ContainsKey(ws.Name))
@@ -1336,6 +1349,10 @@ namespace Quatevia.Arcanh.Service
             }
             //On catche les erreurs non-gérées
             catch (Exception ex) { throw new ArcanhException(ex, "GererMasquageLigneAvantExport"); }
+            finally
+            {
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
+            }
         }
 
         protected void GererMasquageLigneOptionParCompte(FeuilleARC feuilleARC)
@@ -1568,8 +1585,9 @@ namespace Quatevia.Arcanh.Service
             finally
             {
                 // _classeurTIC is assigned inside the try. If opening the file throws, it is still
-                // null (or holds the previous file) when this finally runs.
-                if (_classeurTIC.WorkbookSet.HasLock) { _classeurTIC.WorkbookSet.ReleaseLock(); }
+                // null (or holds the previous file) when this finally runs, and the opening error
+                // is the one thrown.
+                if (_classeurTIC != null && _classeurTIC.WorkbookSet.HasLock) { _classeurTIC.WorkbookSet.ReleaseLock(); }
                 if (_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
             }
         }
@@ -2032,8 +2050,8 @@ namespace Quatevia.Arcanh.Service
                                     double montantC = 0;
                                     double montantD = 0;
 
-                                    double.TryParse(colonne[10].Trim().Replace(",","."), out montantC);
-                                    double.TryParse(colonne[11].Trim().Replace(",","."), out montantD);
+                                    double.TryParse(colonne[10].Trim().Replace(",","."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out montantC);
+                                    double.TryParse(colonne[11].Trim().Replace(",","."), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out montantD);
                                     file.WriteLine(colonne[0].Trim() + ";montant;" + (montantD + montantC).ToString());
                                 }
                             }
@@ -2062,6 +2080,8 @@ namespace Quatevia.Arcanh.Service
         
         public override void ExporterDonneesSaisies(string repExport)
         {
+            bool getLock = false;
+
             try
             {
                 // _etab is a static field shared across instances and can be null before any
@@ -2070,7 +2090,7 @@ namespace Quatevia.Arcanh.Service
                 // With no workbook loaded, a full workbook is generated first, which also runs
                 // InitVariables and imports the existing flat files.
                 if (_workbook == null) { _workbook = this.GenererClasseur(null); }
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
 
                 if (!System.IO.Directory.Exists(repExport)) { System.IO.Directory.CreateDirectory(repExport); }
 
@@ -2099,7 +2119,7 @@ namespace Quatevia.Arcanh.Service
             catch (Exception ex) { throw new ArcanhException(ex, "ExporterDonneesSaisies"); }
             finally
             {
-                if (_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
             }
         }
 
