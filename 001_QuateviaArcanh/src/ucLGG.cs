@@ -127,8 +127,9 @@ namespace Quatevia.Arcanh
                 {
                     _lgg = new LGG_Typage();
                     _lgg.IdEtab = Etat.Etablissement.Id;
-                    // Keeps the id read at load time, -1 when nothing has been saved yet for this
-                    // establishment, so the service can tell an insert from an update.
+                    // Keeps the id read at load time or given by the last save, -1 when nothing has
+                    // been saved yet for this establishment, so the service can tell an insert from
+                    // an update.
                     _lgg.Id = this.idLggEnCours;
                     if (rbRestauration.Checked == true)
                     {
