@@ -120,11 +120,11 @@ namespace Quatevia.Arcanh
         {
             try
             {
-                // The section checklist is saved before validation, so ticked sections are stored
-                // even when this method then returns false.
-                this.ucSAListCheckBox1.EnregistrerSaisie();
+                // The section checklist is saved only once the typing is valid, so a refused
+                // typing leaves the stored sections as they were.
                 if (VerifierSaisie())
                 {
+                    this.ucSAListCheckBox1.EnregistrerSaisie();
                     _lgg = new LGG_Typage();
                     _lgg.IdEtab = Etat.Etablissement.Id;
                     // Keeps the id read at load time or given by the last save, -1 when nothing has

@@ -146,10 +146,10 @@ namespace Quatevia.Arcanh {
 		/// <returns>Vrai si tout va bien</returns>
 		public override bool EnregistrerSaisie() {
 			try {
-                ((cadreBase)this.ucSAListCheckBox1).EnregistrerSaisie();
-                // When validation fails, nothing is written for the typing and the method returns
-                // false; the error tooltip has already been shown.
+                // When validation fails, nothing is written, neither the sections nor the typing,
+                // and the method returns false; the error tooltip has already been shown.
                 if (VerifierSaisie()) {
+                    ((cadreBase)this.ucSAListCheckBox1).EnregistrerSaisie();
                     // A fresh object is built from the radios rather than reusing the loaded one.
                     // Only IdEtab, Id and the two types are set here.
                     _objetEncours = new LM_Typage();
