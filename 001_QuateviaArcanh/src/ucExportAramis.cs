@@ -22,10 +22,11 @@ namespace Quatevia.Arcanh
         private void btExporter_Click(object sender, EventArgs e)
         {
             SpeechBalloon Attente = null;
+            FolderBrowserDialog lFolderBrowserDialog = null;
 
             try
             {
-                FolderBrowserDialog lFolderBrowserDialog = new FolderBrowserDialog();
+                lFolderBrowserDialog = new FolderBrowserDialog();
 
                 // Nothing happens if the folder dialog is cancelled.
                 if (lFolderBrowserDialog.ShowDialog(this) == DialogResult.OK)
@@ -64,8 +65,10 @@ namespace Quatevia.Arcanh
             finally
             {
                 // Restores the default cursor whatever the outcome, after the wait cursor set
-                // above.
+                // above, and releases the folder dialog.
                 Cursor.Current = Cursors.Default;
+                if (lFolderBrowserDialog != null)
+                    lFolderBrowserDialog.Dispose();
             }
         }
 
