@@ -55,12 +55,87 @@ namespace Quatevia.Arcanh.Tests
                 }
                 return noeuds;
             }
+
+            /// <summary>
+            /// Données d'une version plus récente que le logiciel : après le message (répondu OK), la
+            /// fenêtre est fermée dès sa construction. Rend l'utilisateur alors noté en base.
+            /// </summary>
+            public string VerrouApresDonneesPlusRecentes()
+            {
+                Assert.True(Program.InitBaseEtPatch());
+                new ParamSrv().EnregistrerVersionLogiciel("2099.0.0.0");
+                List<bool> surLeFil = new List<bool>();
+                using (RepondreALaBoite(DialogResult.OK, surLeFil))
+                using (frmPrincipale fenetre = new frmPrincipale(Resources.MenuArcanh_RTC, Program.InitBaseEtPatch, new PatcheurRTCSrv()))
+                {
+                    Assert.True(fenetre.IsDisposed);
+                }
+                Assert.Single(surLeFil);
+                return new ParamSrv().ObtenirUtilEnCours();
+            }
+
+            /// <summary>
+            /// Une version plus récente publiée sur la plateforme : la question s'affiche sur le fil de
+            /// la fenêtre ; Annuler la laisse ouverte et le contrôle est noté réussi.
+            /// </summary>
+            public void NouvelleVersionPublieeAnnulee()
+            {
+                string plateforme = Path.Combine(Path.GetTempPath(), "plateforme_" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(plateforme);
+                File.WriteAllText(Path.Combine(plateforme, "versions.txt"), "ertc;ES;MCO;" + Etat.Annee + ";2099.1.0.0\n");
+                string configuration = new Quatevia.ePMSI.EPOPClientConfiguration().FileName;
+                File.WriteAllText(configuration, "AdressePlateforme=" + plateforme + "\n");
+                try
+                {
+                    List<bool> surLeFil = new List<bool>();
+                    using (RepondreALaBoite(DialogResult.Cancel, surLeFil))
+                    using (frmPrincipale fenetre = new frmPrincipale(Resources.MenuArcanh_RTC, Program.InitBaseEtPatch, new PatcheurRTCSrv()))
+                    {
+                        fenetre.Show();
+                        AttendreControleDeVersion();
+                        Assert.Equal(new[] { true }, surLeFil);
+                        Assert.True(fenetre.Visible);
+                        Assert.Equal(1, Etat.BaseArcanh.SelectionCount("SELECT Reussite FROM ACTIVITE_LOGICIEL"));
+                        fenetre.Close();
+                    }
+                }
+                finally
+                {
+                    File.Delete(configuration);
+                    Directory.Delete(plateforme, true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Répond reponse à la première boîte qui s'ouvre par-dessus la fenêtre principale, et note si
+        /// elle s'affichait sur le fil de l'appelant.
+        /// </summary>
+        static Timer RepondreALaBoite(DialogResult reponse, List<bool> surLeFil)
+        {
+            Timer minuteur = new Timer { Interval = 100 };
+            minuteur.Tick += delegate
+            {
+                foreach (Form boite in Application.OpenForms)
+                {
+                    if (!(boite is frmPrincipale))
+                    {
+                        minuteur.Stop();
+                        surLeFil.Add(!boite.InvokeRequired);
+                        boite.Invoke((MethodInvoker)delegate { boite.DialogResult = reponse; });
+                        return;
+                    }
+                }
+            };
+            minuteur.Start();
+            return minuteur;
         }
 
         /// <summary>
         /// Le contrôle de version, lancé en tâche de fond au chargement de la fenêtre, se termine en
         /// notant son résultat dans le journal d'activité : on l'attend (lu par une autre connexion)
-        /// avant de fermer la fenêtre, qui ferme la base.
+        /// avant de fermer la fenêtre, qui ferme la base, en laissant passer ce qu'il confie au fil de
+        /// la fenêtre.
         /// </summary>
         static void AttendreControleDeVersion()
         {
@@ -74,6 +149,7 @@ namespace Quatevia.Arcanh.Tests
                         break;
                 }
                 catch (Exception) { }
+                Application.DoEvents();
                 System.Threading.Thread.Sleep(100);
             }
             lecture.FermetureBase();
@@ -121,6 +197,18 @@ namespace Quatevia.Arcanh.Tests
                 rubriques.Sort();
                 Assert.Equal(rubriques, noeuds);
             });
+        }
+
+        [Fact]
+        public void DonneesPlusRecentesQueLeLogiciel_FenetreFermeeSansPrendreLeVerrou()
+        {
+            DansLeProgramme(delegate(Demarrage demarrage) { Assert.Equal("", demarrage.VerrouApresDonneesPlusRecentes()); });
+        }
+
+        [Fact]
+        public void NouvelleVersionPubliee_QuestionSurLeFilDeLaFenetre_AnnulerNoteLeControle()
+        {
+            DansLeProgramme(delegate(Demarrage demarrage) { demarrage.NouvelleVersionPublieeAnnulee(); });
         }
     }
 }

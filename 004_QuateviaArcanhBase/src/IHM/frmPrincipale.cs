@@ -139,8 +139,8 @@ namespace Quatevia.ArcanhBase.IHM
                     trvMenu.SelectedNode = trvMenu.Nodes[0];
 
                     // The version check runs on a pool thread so a slow or unreachable server does
-                    // not hold up the window; the MessageBox and Close() it may call run off the
-                    // UI thread.
+                    // not hold up the window; the MessageBox and Close() it may call are passed to
+                    // the UI thread.
                     var fen = new System.Threading.Tasks.Task(ControlerVersionDispo);
                     fen.Start();
                 }
@@ -821,14 +821,18 @@ namespace Quatevia.ArcanhBase.IHM
                     {               
                         string sCaption = "Nouvelle version disponible";
 
-                        if (MessageBox.Show("Une nouvelle version du logiciel est disponible sur le site de téléchargement " +
-                            "\n Version : " + versionServeur.Version +
-                            "\n\nSi vous souhaitez être redirigé sur l'espace de téléchargement pour procéder à la mise à jour du logiciel maintenant, cliquez sur « OK »", sCaption, MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
+                        // La question et la fermeture passent sur le fil de la fenêtre.
+                        Invoke((MethodInvoker)delegate
                         {
-                            // Choosing OK opens the download page and closes the application.
-                            Process.Start("http://www.editeur-logiciels.example/plateformes-de-transmission-et-logiciels/logiciels-espace-de-telechargement#A");
-                            Close();
-                        }
+                            if (MessageBox.Show("Une nouvelle version du logiciel est disponible sur le site de téléchargement " +
+                                "\n Version : " + versionServeur.Version +
+                                "\n\nSi vous souhaitez être redirigé sur l'espace de téléchargement pour procéder à la mise à jour du logiciel maintenant, cliquez sur « OK »", sCaption, MessageBoxButtons.OKCancel, MessageBoxIcon.Information) == DialogResult.OK)
+                            {
+                                // Choosing OK opens the download page and closes the application.
+                                Process.Start("http://www.editeur-logiciels.example/plateformes-de-transmission-et-logiciels/logiciels-espace-de-telechargement#A");
+                                Close();
+                            }
+                        });
                     }            
                 }
                 // Enregistrement de la réussite du contrôle de version disponible
