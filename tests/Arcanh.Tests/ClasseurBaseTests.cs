@@ -279,5 +279,29 @@ namespace Quatevia.Arcanh.Tests
             Assert.Equal(400.0, relu.Worksheets["CRP"].Cells["D5"].Value);
             Assert.True(relu.Worksheets["CRP"].ProtectContents);
         }
+
+        /// <summary>
+        /// Service sur un classeur donné, pour rétablir l'affichage des onglets comme la génération.
+        /// </summary>
+        class ClasseurAffiche : ClasseurBaseSrv
+        {
+            public ClasseurAffiche(IWorkbook classeur) { _workbook = classeur; }
+            public void Reappliquer() { ReappliquerInfosAffichageOnglet(); }
+        }
+
+        [Fact]
+        public void ReappliquerInfosAffichageOnglet_VueEnregistreeRetablie_VerrouRendu()
+        {
+            InitialiserApplication();
+            Etat.Etablissement = new EtablissementBase { Id = 3, Finess = "123456789" };
+            ClasseurBaseSrv service = new ClasseurBaseSrv();
+            service.ChargerClasseurPourGeneration().Worksheets["CRP"].WindowInfo.SplitRows = 3;
+            Assert.True(service.EnregistrerClasseur(false));
+
+            IWorkbook classeur = new ClasseurBaseSrv().ChargerClasseurPourGeneration();
+            new ClasseurAffiche(classeur).Reappliquer();
+            Assert.Equal(3, classeur.Worksheets["CRP"].WindowInfo.SplitRows);
+            Assert.False(classeur.WorkbookSet.HasLock);
+        }
     }
 }

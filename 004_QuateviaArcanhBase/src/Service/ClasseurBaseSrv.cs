@@ -1578,10 +1578,13 @@ namespace Quatevia.ArcanhBase.Service
         protected void ReappliquerInfosAffichageOnglet()
         {
             StreamReader sr = null;
+            bool getLock = false;
             string cheminFichier = Etat.CheminFichiersEtab + @"info_onglet.txt";
             try
             {
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                // The lock is released in finally only if this method took it, so a caller that
+                // already holds the lock keeps it.
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
                 sr = new StreamReader(cheminFichier, Encoding.Default);
 
                 string line = "";
@@ -1666,6 +1669,7 @@ namespace Quatevia.ArcanhBase.Service
             }
             finally
             {
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
                 if (sr != null) { sr.Close(); }
             }
         }
