@@ -1230,7 +1230,7 @@ namespace Quatevia.ArcanhBase.Service
                     }
                     if (!found)
                     {
-                        if (codesSAFeuille.Count > 0 && listeSa.Count > j + 1 && feuille.Cells[ligEnTeteCodeSa, j + debutColonne + 1].Text != listeSa[j + 1].LibelleSaisi)
+                        if (codesSAFeuille.Count > 0 && listeSa.Count > j + 1 && feuille.Cells[ligEnTeteCodeSa, j + debutColonne + 1].Text != listeSa[j + 1].CodeSASaisi)
                         {
                             // The insertion shifts the block right by one through the command
                             // manager, only while it stays within finColonne.
