@@ -36,7 +36,11 @@ namespace Quatevia.ArcanhBase.IHM
             }
             set
             {
+                cadreBase ancien = CadreCourant;
                 pnContenu.Controls.Clear();
+                // L'écran remplacé est libéré, sauf le cadre inaccessible que la fenêtre réutilise.
+                if (ancien != null && ancien != _cadreInaccessible)
+                    ancien.Dispose();
                 if (value != null)
                 {
                     value.Dock = DockStyle.Fill;
@@ -422,9 +426,7 @@ namespace Quatevia.ArcanhBase.IHM
                         break;
                     case "Quatevia.Arcanh.ucSAC_MCO":
                     case "Quatevia.Arcanh.ucActSpe_SMUR":
-                        // When no facility is selected but rubriqueEpmsi is null, the first test
-                        // fails and Etat.Etablissement is read while null, which throws.
-                        if (!etablissementSelectionne && rubriqueEpmsi != null)
+                        if (!etablissementSelectionne)
                             ecran = _cadreInaccessible;
                         else if(Etat.Etablissement.SanitaireMCO == true)
                             ecran = (cadreBase)rubriqueEpmsi;
@@ -432,7 +434,7 @@ namespace Quatevia.ArcanhBase.IHM
                             ecran = new ucMessage("Cette rubrique est accessible que pour les établissements avec « Activité sanitaire MCO » paramétré");
                         break;
                     case "Quatevia.Arcanh.ucActivitesSpecifiques_MCO":
-                        if (!etablissementSelectionne && rubriqueEpmsi != null)
+                        if (!etablissementSelectionne)
                             ecran = _cadreInaccessible;
                         else if (Etat.Etablissement.SanitaireMCO == true || Etat.Etablissement.SanitaireHAD == true)
                             ecran = (cadreBase)rubriqueEpmsi;
@@ -441,7 +443,7 @@ namespace Quatevia.ArcanhBase.IHM
                         break;
                     case "Quatevia.Arcanh.ucSAC_SSR":
                     case "Quatevia.Arcanh.ucSAMTPlateaux":                        
-                        if (!etablissementSelectionne && rubriqueEpmsi != null)
+                        if (!etablissementSelectionne)
                             ecran = _cadreInaccessible;
                         else if (Etat.Etablissement.SanitaireSSR == true)
                             ecran = (cadreBase)rubriqueEpmsi;
@@ -450,7 +452,7 @@ namespace Quatevia.ArcanhBase.IHM
                         break;
                     case "Quatevia.Arcanh.ucActSpe_SSR":     
                     case "Quatevia.Arcanh.ucMIG_SSR":     
-                        if (!etablissementSelectionne && rubriqueEpmsi != null)
+                        if (!etablissementSelectionne)
                             ecran = _cadreInaccessible;
                         else if (Etat.Etablissement.SanitaireSSR == true)
                             ecran = (cadreBase)rubriqueEpmsi;
@@ -461,7 +463,7 @@ namespace Quatevia.ArcanhBase.IHM
                     case "Quatevia.Arcanh.ucActivitesSpecifiques_PSY" :
                     case "Quatevia.Arcanh.ucSAMBU_PSY" :
                     case "Quatevia.Arcanh.ucPlateaux_PSY" :
-                        if (!etablissementSelectionne && rubriqueEpmsi != null)
+                        if (!etablissementSelectionne)
                             ecran = _cadreInaccessible;
                         else if (Etat.Etablissement.SanitairePSY == true)
                             ecran = (cadreBase)rubriqueEpmsi;
@@ -699,8 +701,10 @@ namespace Quatevia.ArcanhBase.IHM
 
                 
 
-                // Takes the lock on the new database; on a conflict the form closes.
+                // Takes the lock on the new database; on a conflict the form closes and the switch
+                // stops here, the settings file still naming the previous database.
                 GererVerrouUtilisateur(false);
+                if (Etat.ConflitUtilisateur) return;
 
                 if (_eventInitEtPatch != null)
                 {
