@@ -1230,7 +1230,7 @@ namespace Quatevia.ArcanhBase.Service
                     }
                     if (!found)
                     {
-                        if (codesSAFeuille.Count > 0 && listeSa.Count > j + 1 && feuille.Cells[ligEnTeteCodeSa, j + debutColonne + 1].Text != listeSa[j + 1].LibelleSaisi)
+                        if (codesSAFeuille.Count > 0 && listeSa.Count > j + 1 && feuille.Cells[ligEnTeteCodeSa, j + debutColonne + 1].Text != listeSa[j + 1].CodeSASaisi)
                         {
                             // The insertion shifts the block right by one through the command
                             // manager, only while it stays within finColonne.
@@ -1578,10 +1578,13 @@ namespace Quatevia.ArcanhBase.Service
         protected void ReappliquerInfosAffichageOnglet()
         {
             StreamReader sr = null;
+            bool getLock = false;
             string cheminFichier = Etat.CheminFichiersEtab + @"info_onglet.txt";
             try
             {
-                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); }
+                // The lock is released in finally only if this method took it, so a caller that
+                // already holds the lock keeps it.
+                if (!_workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.GetLock(); getLock = true; }
                 sr = new StreamReader(cheminFichier, Encoding.Default);
 
                 string line = "";
@@ -1666,6 +1669,7 @@ namespace Quatevia.ArcanhBase.Service
             }
             finally
             {
+                if (getLock == true && _workbook.WorkbookSet.HasLock) { _workbook.WorkbookSet.ReleaseLock(); }
                 if (sr != null) { sr.Close(); }
             }
         }
