@@ -200,13 +200,14 @@ namespace Quatevia.Arcanh.Tests
         }
 
         /// <summary>
-        /// Le nombre maximal de sections annoncé est atteint, la section de trop refusée : SAC SSR 40,
+        /// Le nombre maximal de sections annoncé est atteint, la section de trop refusée : SAC MCO 200, SAC SSR 40,
         /// plateaux PSY 50, activités spécifiques SSR 100, plateaux SSR 80 hors balnéothérapie et 10 de
         /// balnéothérapie (codes de la racine 9327176, ajoutés ici à la liste officielle).
         /// </summary>
         [Fact]
         public void NombreMaximalDeSections_AtteintPuisSectionDeTropRefusee()
         {
+            Assert.Equal("201:CG010", Controles(new SAC_MCOSrv().ImporterSAC(Fichier(Lignes("9301;{0:000};Médecine;01", 201)), true, false)));
             Assert.Equal("41:CG010", Controles(new SAC_SSRSrv().ImporterSA(Fichier(Lignes("93511;{0:00};SSR", 41)), true, false)));
             Assert.Equal("51:CG010", Controles(new Plateau_PSYSrv().ImporterSA(Fichier(Lignes("93741;{0};ECT", 51)), true, false)));
             Assert.Equal("101:CG010", Controles(new ActSpe_SSRSrv().ImporterSA(Fichier(Lignes("936611;{0:00};Atelier", 99) + Lignes("936612;{0:00};Parcours", 2)), true, false)));
@@ -249,18 +250,6 @@ namespace Quatevia.Arcanh.Tests
             SAMT_Srv srv = new SAMT_Srv();
             Assert.Equal("1:CC08", Controles(srv.ImporterSAMT(Fichier("9322;;Bloc;0;1;1\n9324;;Labo;7;1;1\n"), true, true)));
             Assert.Equal("Minute", srv.ObtenirLesSAMT()[0].NatureUO);
-        }
-
-        [Fact]
-        public void SAC_MCO_SectionAuDelaDuMaximumRefusee()
-        {
-            StringBuilder lignes = new StringBuilder();
-            for (int i = 0; i <= SAC_MCOSrv.NB_MAX_SA; i++)
-            {
-                lignes.Append("9301;" + (100 + i) + ";Médecine " + i + ";01\n");
-            }
-            dsControle ds = new SAC_MCOSrv().ImporterSAC(Fichier(lignes.ToString()), true, false);
-            Assert.Equal((SAC_MCOSrv.NB_MAX_SA + 1) + ":CG010", Controles(ds));
         }
 
         [Fact]
