@@ -200,9 +200,10 @@ namespace Quatevia.Arcanh.Tests
         }
 
         /// <summary>
-        /// Le nombre maximal de sections annoncé est atteint, la section de trop refusée : SAC MCO 200, SAC SSR 40,
-        /// plateaux PSY 50, activités spécifiques SSR 100, plateaux SSR 80 hors balnéothérapie et 10 de
-        /// balnéothérapie (codes de la racine 9327176, ajoutés ici à la liste officielle).
+        /// Le nombre maximal de sections annoncé est atteint, la section de trop refusée : SAC MCO 200,
+        /// SAC SSR 40, plateaux PSY 50, activités spécifiques SSR 100, plateaux SSR 80 hors
+        /// balnéothérapie et 10 de balnéothérapie (codes de la racine 9327176, ajoutés ici à la liste
+        /// officielle).
         /// </summary>
         [Fact]
         public void NombreMaximalDeSections_AtteintPuisSectionDeTropRefusee()
